@@ -16,7 +16,7 @@ public class PanelDeafeated : PanelUI
     private const string TEXT_COIN = "COIN: {0}";
     private void OnEnable()
     {
-        if (GameManager.Instance._modeGame != TypeMode.Challenge)
+        if (GameManager.Instance._modeGame != ModeGame.Classic)
         {
             var k = GamePlayManager.Instance._Coin;
             GameManager.AddCoin(k);

@@ -47,7 +47,7 @@ public class PanelMoreLive : PanelUI
         // Marks the player as dead before anything else, so outside Challenge mode the panel
         // closes at once and goes to the defeat flow.
         GamePlayManager.Instance.playerDie = true;
-        if (GameManager.Instance._modeGame != TypeMode.Challenge)
+        if (GameManager.Instance._modeGame != ModeGame.Classic)
         {
             Hide();
             ShowPanelDefeat();

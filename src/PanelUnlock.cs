@@ -1,4 +1,3 @@
-using FanKit;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using EZCameraShake;
 using UniRx;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using UniRx;
 using System;
 using System.Collections.Generic;
-using UnityEngine.Serialization;
 using UnityEngine;
 
 /// <summary>

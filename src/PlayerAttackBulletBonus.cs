@@ -3,10 +3,6 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum TypeBonus
-{
-    Bullet1, Bullet2, Bullet3, Bullet4, Bullet5
-}
 /// <summary>
 /// Timed bonus attack that fires every 0.15 s batch of frames for 20 seconds, then gives control
 /// back to the normal weapon.

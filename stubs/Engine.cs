@@ -1,0 +1,154 @@
+// Plain stand-in for the Unity engine (headless, one scene, one thread): the host-side driver that
+// runs frames (Start, Update, coroutines, Invoke timers, 2D triggers, destroys) and the player's
+// input. Not Unity API.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Engine
+    {
+        public static float FrameTime = 1f / 60f;
+        public static event Action Updated;
+        public static event Action Resetting;
+        public static string PlayerPrefsFile = "PlayerPrefs.json";
+
+        internal class Timer { public MonoBehaviour b; public string m; public float at; }
+        internal static readonly List<GameObject> objects = new List<GameObject>();
+        internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        internal static readonly List<Collider2D> colliders = new List<Collider2D>();
+        internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal static readonly List<Timer> timers = new List<Timer>();
+        internal static readonly List<(Object o, float at)> destroys = new List<(Object, float)>();
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+
+        public static void Frame()
+        {
+            Time.unscaledDeltaTime = FrameTime;
+            Time.deltaTime = FrameTime * Time.timeScale;
+            Time.time += Time.deltaTime;
+            Time.unscaledTime += FrameTime;
+            Time.frameCount++;
+            var bs = behaviours.ToArray();
+            foreach (var b in bs) if (b.live && !b.started) { b.started = true; Send(b, "Start"); }
+            foreach (var b in bs) if (b.live && b.started) Send(b, "Update");
+            foreach (var c in coroutines.ToArray()) if (!c.done && c.frame != Time.frameCount && c.Ready()) c.Step();
+            coroutines.RemoveAll(c => c.done);
+            foreach (var t in timers.OrderBy(t => t.at).ToArray())
+                if (Time.time >= t.at && timers.Remove(t)) Send(t.b, t.m);
+            Physics2D.Triggers();
+            if (Updated != null)
+                foreach (Action a in Updated.GetInvocationList())
+                    try { a(); }
+                    catch (Exception e) { Debug.LogException(e); }
+            foreach (var d in destroys.ToArray())
+                if (d.at <= Time.time && destroys.Remove(d)) DestroyNow(d.o);
+        }
+
+        public static void Run(float seconds)
+        {
+            for (int i = (int)Math.Round(seconds / FrameTime); i > 0; i--) Frame();
+        }
+
+        public static void ApplicationPause(bool paused)
+        {
+            foreach (var b in behaviours.ToArray())
+                if (!b.destroyed && b.go.activeInHierarchy) Send(b, "OnApplicationPause", paused);
+        }
+
+        public static void Reset()
+        {
+            foreach (var g in objects.ToArray()) if (g.transform._parent == null) DestroyNow(g);
+            objects.Clear(); behaviours.Clear(); colliders.Clear(); coroutines.Clear(); timers.Clear(); destroys.Clear();
+            Physics2D.pairs.Clear();
+            Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0;
+            Time.timeScale = 1;
+            Time.frameCount = 0;
+            Input.mousePosition = Vector3.zero;
+            Input.held = false;
+            Resetting?.Invoke();
+        }
+
+        public static void Touch(Vector3 position, bool held)
+        {
+            Input.mousePosition = position;
+            Input.held = held;
+        }
+
+        internal static void SyncTree(Transform t)
+        {
+            foreach (var c in t.go.comps.ToArray()) (c as MonoBehaviour)?.Sync();
+            foreach (var k in t.kids.ToArray()) SyncTree(k);
+        }
+
+        internal static void StopCoroutines(MonoBehaviour b)
+        {
+            foreach (var c in coroutines) if (c.owner == (object)b) c.done = true;
+        }
+
+        /// <summary>Calls a message method by name (any visibility, the most derived declaration).</summary>
+        internal static void Send(MonoBehaviour b, string name, params object[] args)
+        {
+            var type = b.GetType();
+            if (!methods.TryGetValue((type, name), out var m))
+            {
+                for (var t = type; m == null && t != typeof(MonoBehaviour); t = t.BaseType)
+                    m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
+                methods[(type, name)] = m;
+            }
+            if (m == null) return;
+            try { m.Invoke(b, args); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+        }
+
+        static void DestroyNow(Object o)
+        {
+            if (!o) return;
+            if (o is GameObject g)
+            {
+                var all = g.GetComponentsInChildren<Transform>(true);
+                foreach (var t in all) foreach (var c in t.go.comps.ToArray()) Kill(c);
+                foreach (var t in all) { t.go.destroyed = true; objects.Remove(t.go); }
+                g.transform._parent?.kids.Remove(g.transform);
+            }
+            else if (o is Component c)
+            {
+                if (c is Transform) return;
+                Kill(c);
+                c.go.comps.Remove(c);
+            }
+            else o.destroyed = true;
+        }
+
+        static void Kill(Component c)
+        {
+            if (c is MonoBehaviour b)
+            {
+                StopCoroutines(b);
+                timers.RemoveAll(t => t.b == (object)b);
+                if (b.live) { b.live = false; Send(b, "OnDisable"); }
+                if (b.awoken) Send(b, "OnDestroy");
+                behaviours.Remove(b);
+            }
+            if (c is Collider2D col) colliders.Remove(col);
+            c.destroyed = true;
+        }
+    }
+
+    public static class Input
+    {
+        internal static bool held;
+        public static Vector3 mousePosition;
+        public static bool GetMouseButton(int button) => button == 0 && held;
+    }
+
+    public class Camera : Behaviour
+    {
+        static Camera _main;
+        public static Camera main => _main ? _main : _main = new GameObject("Main Camera", typeof(Camera)).GetComponent<Camera>();
+        public Vector3 ScreenToWorldPoint(Vector3 position) => position;
+    }
+}

@@ -1,0 +1,412 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// One test per job of the game (GAPS.md section 7, jobs 1 to 8), each through the scene that the
+// start builds and its frame loop, played as a player plays it: clicks, waits, moves.
+public class JobTests : IDisposable
+{
+    readonly string prefs = Path.Combine(Path.GetTempPath(), "jobs-" + Guid.NewGuid() + ".json");
+    readonly TextWriter console = Console.Out;
+    readonly StringWriter log = new StringWriter();
+
+    public JobTests()
+    {
+        Engine.PlayerPrefsFile = prefs;
+        Engine.FrameTime = 0.05f;
+        UnityEngine.Random.InitState(7);
+        Environment.SetEnvironmentVariable("REMOTE_CONFIG_FILE", null);
+        Console.SetOut(log);
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        Engine.Reset();
+        Engine.FrameTime = 1f / 60f;
+        File.Delete(prefs);
+    }
+
+    // A returning player's saved data: coins, the level reached, the ships owned.
+    static void Saved(int coin, int maxLevel, int owned = 1, string levels = null)
+    {
+        string ships = string.Join(",", new[] { (0, 0, 1), (800, 1, 2), (1500, 2, 3) }.Select((p, i) =>
+            "{\"state\":" + (i < owned ? 1 : 0) + ",\"coin\":" + p.Item1 + ",\"level_unlock\":" + p.Item2 + ",\"level_damager\":" + p.Item3 + "}"));
+        PlayerPrefs.SetString("RootData", "{\"Info\":{\"coin\":" + coin + ",\"select\":0,\"Sound\":true,\"Music\":true,\"hiScore\":0}," +
+            "\"Challenge\":{\"current_level\":1,\"max_level\":" + maxLevel + "},\"Players\":[" + ships + "]}");
+        if (levels != null)
+            PlayerPrefs.SetString("SelectLevel", "{\"levels\":[" + levels + "]}");
+    }
+
+    static string Text(Scene s, string path) => s.Get<Text>(path).text;
+    static string Sprite(Scene s, string path) => s.Get<Image>(path).sprite.name;
+    static bool Shown(Scene s, string path) => s.Find(path).activeInHierarchy;
+
+    // From the home screen to the play screen: the ship browsed to, the level clicked, fight.
+    static Scene Fight(ModeGame mode = ModeGame.Classic, int ship = 0)
+    {
+        Scene s = Scene.Build(mode);
+        s.Click("BtnPlay");
+        Engine.Run(1);
+        for (int i = 0; i < ship; i++)
+            s.Click("BtnNext");
+        if (mode == ModeGame.Classic)
+            s.Click("Level1");
+        s.Click("BtnFight");
+        return s;
+    }
+
+    static Vector3? Under(Component c) => c ? new Vector3(c.transform.position.x, -4) : (Vector3?)null;
+    static Vector3? At(Component c) => c ? c.transform.position : (Vector3?)null;
+
+    // Plays on until done() holds (checked every 0.25 s): the ship moves to its target (by default
+    // under the first enemy on the field) and is revived by a video when it dies.
+    static bool Play(Scene s, float seconds, Func<bool> done, Func<Vector3?> target = null)
+    {
+        target = target ?? (() => Under(Object.FindObjectOfType<Enemy>()));
+        for (float t = 0; t < seconds; t += 0.25f)
+        {
+            if (done())
+                return true;
+            if (Shown(s, "PanelMoreLive"))
+                s.Click("BtnShowVideo");
+            Vector3 to = target() ?? new Vector3(0, -4);
+            s.Move(to.x, to.y);
+            Engine.Run(0.2f);
+        }
+        return done();
+    }
+
+    [Fact]
+    public void Job1_LevelScreenCoinsSoundShipsAndUnlock()
+    {
+        Saved(1000, 2);
+        Scene s = Scene.Build(ModeGame.Classic);
+        s.Click("BtnPlay");
+        Assert.Equal("1000", Text(s, "SelectLevel/TxtCoin"));
+        Assert.True(Shown(s, "Map") && !Shown(s, "Endless"));
+        Assert.True(Shown(s, "Ship1") && Shown(s, "BtnFight") && !Shown(s, "BtnUnlock"));
+
+        s.Click("SelectLevel/BtnSound");
+        Assert.Equal("sound_off", Sprite(s, "SelectLevel/BtnSound"));
+        Assert.False(SoundManager.stateSound);
+
+        s.Click("BtnNext");
+        Assert.True(Shown(s, "Ship2") && !Shown(s, "Ship1") && !Shown(s, "BtnFight"));
+        Assert.Equal("Unlock at level 1", Text(s, "TxtUnlockLevel"));
+        Assert.Equal("800", Text(s, "TxtCoinUnlock"));
+        Assert.Equal("dot_on", Sprite(s, "Dot2"));
+        Assert.True(s.Click("BtnUnlock"));
+        Assert.Equal("200", Text(s, "SelectLevel/TxtCoin"));
+        Assert.True(Shown(s, "BtnFight") && !Shown(s, "BtnUnlock"));
+
+        s.Click("BtnNext");
+        Assert.Equal("Unlock at level 2", Text(s, "TxtUnlockLevel"));
+        Assert.False(s.Click("BtnUnlock"));
+        s.Click("BtnNext");
+        Assert.True(Shown(s, "Ship1"));
+        s.Click("BtnPrev");
+        Assert.True(Shown(s, "Ship3"));
+
+        // A new start keeps the settings and coins; the Endless mode shows its own view.
+        s = Scene.Build(ModeGame.ENDLESS);
+        s.Click("BtnPlay");
+        Assert.Equal("sound_off", Sprite(s, "SelectLevel/BtnSound"));
+        Assert.Equal("200", Text(s, "SelectLevel/TxtCoin"));
+        Assert.True(Shown(s, "Endless") && !Shown(s, "Map"));
+    }
+
+    [Fact]
+    public void Job2_LevelButtonsShowProgressAndSelectTheLevel()
+    {
+        Saved(0, 2, 1, "{\"idLevel\":1,\"Enable\":true,\"Stars\":2,\"Score\":4200},{\"idLevel\":2,\"Enable\":true,\"Stars\":0,\"Score\":0}");
+        Scene s = Scene.Build(ModeGame.Classic);
+        s.Click("BtnPlay");
+        Engine.Run(1);
+        Assert.Equal("level_open", Sprite(s, "Level1"));
+        Assert.Equal(new[] { "star_on", "star_on", "star_off" }, new[] { 1, 2, 3 }.Select(i => Sprite(s, "Level1/Stars/Star" + i)));
+        Assert.Equal("level_locked", Sprite(s, "Level3"));
+        Assert.False(Shown(s, "Level3/Stars"));
+        Assert.False(s.Click("Level3"));
+
+        Assert.True(s.Click("Level2"));
+        Assert.Equal("High Score: 0", Text(s, "TxtHighScore"));
+        Assert.Equal(2, GameManager.rootData.Challenge.current_level);
+        Engine.Run(0.1f);
+        Assert.True(s.Find("Level2").transform.localScale.x > 1);
+        s.Click("Level1");
+        Assert.Equal("High Score: 4200", Text(s, "TxtHighScore"));
+        Assert.Equal(1, GameManager.rootData.Challenge.current_level);
+        Assert.Equal(1f, s.Find("Level2").transform.localScale.x);
+
+        MapLevel map = s.Get<MapLevel>("MapLevel1");
+        map.count = 0;
+        map.idMap = 4;
+        s.Menu("MapLevel1", "Set Count");
+        s.Menu("MapLevel1", "Set ID map");
+        Assert.Equal(3, map.count);
+        Assert.All(map.GetComponentsInChildren<ButtonLevel>(), b => Assert.Equal(4, b._idMap));
+    }
+
+    [Fact]
+    public void Job3_ClassicLevelFromWavesToComplete()
+    {
+        Scene s = Fight();
+        Assert.Equal("Level: 1", Text(s, "Hud/TxtLevel"));
+        Assert.Equal("Score: 0", Text(s, "Hud/TxtScore"));
+        // The first wave comes at its start point (2,1) and moves from there.
+        Enemy2 first = Object.FindObjectOfType<Enemy2>();
+        Assert.True(Vector3.Distance(new Vector3(0, 5), first.transform.position) < 0.2f);
+        Engine.Run(0.5f);
+        Assert.True(Vector3.Distance(new Vector3(0, 5), first.transform.position) > 0.2f);
+
+        bool path = false, down = false, shot = false, item = false, coin = false, warned = false, boss = false;
+        Assert.True(Play(s, 200, () =>
+        {
+            path |= Object.FindObjectOfType<Enemy2>()?._movePath == true;
+            down |= Object.FindObjectOfType<Enemy1>()?.isMoveDown == true;
+            shot |= Object.FindObjectOfType<BulletEnemy2>();
+            item |= Object.FindObjectOfType<Item>();
+            coin |= Object.FindObjectOfType<Coin>();
+            warned |= Shown(s, "BossWarning");
+            boss |= warned && Object.FindObjectOfType<Boss>();
+            return Shown(s, "PanelComplete");
+        }));
+        Assert.True(path && down && shot && item && coin && boss);
+        Assert.NotEqual("Score: 0", Text(s, "Hud/TxtScore"));
+        Assert.Equal(0, LoadMap.countEnemies);
+    }
+
+    [Fact]
+    public void Job3_EnemyDeathKeepsCountScoreCoinAndItem()
+    {
+        Scene s = Fight();
+        Engine.Run(2);
+        Assert.Equal(3, LoadMap.countEnemies);
+        Enemy2 enemy = Object.FindObjectOfType<Enemy2>();
+        // The wave's item (Bullet1) falls from one of the three.
+        bool dropped = false;
+        Func<bool> Dropped = () => dropped |= Object.FindObjectOfType<Item>()?._settings.TypeBonus == TypeBonus.Bullet1;
+        Assert.True(Play(s, 20, () => { Dropped(); return !enemy.gameObject.activeSelf; }, () => Under(enemy)));
+        Assert.Equal(2, LoadMap.countEnemies);
+        Assert.Equal("Score: 100", Text(s, "Hud/TxtScore"));
+        Assert.True(Object.FindObjectOfType<Coin>());
+        Assert.True(Play(s, 30, () => Dropped() && LoadMap.countEnemies == 0));
+        Assert.Equal("Score: 300", Text(s, "Hud/TxtScore"));
+        // The ship picks up the falling coins and item.
+        Assert.True(Play(s, 15, () => GamePlayManager.Instance._Coin > 0 && PlayerController.instance.attackBulletBonus.attack,
+            () => At(Object.FindObjectOfType<Item>() ?? (Component)Object.FindObjectOfType<Coin>())));
+    }
+
+    [Fact]
+    public void Job4_EndlessChainsTheMapsAndPvPShowsItsMarker()
+    {
+        Scene s = Fight(ModeGame.ENDLESS);
+        Assert.False(s.Get<Text>("Hud/TxtLevel").enabled);
+        string maps = "";
+        Assert.True(Play(s, 400, () =>
+        {
+            string name = GamePlayManager.Instance.loadMap._dataMap.name;
+            if (!maps.EndsWith(name))
+                maps += name;
+            return Shown(s, "PanelComplete");
+        }));
+        Assert.Equal("Map1Map2Map3", maps);
+        Assert.False(Shown(s, "PvP"));
+
+        s = Fight(ModeGame.PvP);
+        Assert.True(Shown(s, "PvP"));
+    }
+
+    [Fact]
+    public void Job5_ShipsWeaponsItemsAndPets()
+    {
+        Saved(0, 3, 3);
+        // Each ship kills the first enemy it keeps under: bullets, beam, patterns.
+        for (int ship = 0; ship < 3; ship++)
+        {
+            Scene game = Fight(ModeGame.Classic, ship);
+            Assert.True(game.Find("Player/Player" + (ship + 1)).activeSelf);
+            bool beam = false, pattern = false;
+            Player2 p2 = game.Get<Player2>("Player2");
+            Assert.True(Play(game, 10, () =>
+            {
+                beam |= p2.trnTarget.position.y < 7.9f;
+                pattern |= Object.FindObjectOfType<Bullet3>();
+                return GamePlayManager.Instance._Score > 0;
+            }));
+            Assert.Equal(ship == 1, beam);
+            Assert.Equal(ship == 2, pattern);
+        }
+
+        // Items fall where an enemy died (InitItem); the ship moves onto each.
+        Scene s = Fight();
+        PlayerController player = PlayerController.instance;
+        foreach (TypeBonus type in new[] { TypeBonus.Upgrade, TypeBonus.Special, TypeBonus.Shield, TypeBonus.Pet1, TypeBonus.Pet2, TypeBonus.Bullet2 })
+        {
+            GamePlayManager.Instance.InitItem((int)type, new Vector3(2, -2));
+            s.Move(2, -2);
+            Engine.Run(0.2f);
+        }
+        Assert.Equal(2, player._countBullet);
+        Assert.Equal(1, player._bulletSpecial.Count);
+        Assert.True(player.shield.activeSelf && Shown(s, "Pet1") && Shown(s, "Pet2"));
+        Assert.True(player.attackBulletBonus.attack && !PlayerController._isAttack);
+        Engine.Run(1);
+        Assert.True(Object.FindObjectOfType<BulletBonus2>() && Object.FindObjectOfType<BulletPet>());
+
+        // A Pet2 shot (from the right of the ship) freezes the enemy it hits.
+        BulletPet2Effect ice = null;
+        Assert.True(Play(s, 9, () => (ice = Object.FindObjectOfType<BulletPet2Effect>()) && ice.enemy,
+            () => Under(Object.FindObjectOfType<Enemy>()) - new Vector3(1, 0)));
+        Assert.False(ice.enemy.skeletonAnimation.enabled);
+        Vector3 frozen = ice.enemy.transform.position;
+        s.Move(-3, -5);
+        Engine.Run(1);
+        Assert.True(Vector3.Distance(frozen, ice.enemy.transform.position) < 0.01f);
+        // The bonus weapon stops after 15 s and the ship's own weapon fires again.
+        Assert.True(Play(s, 20, () => !player.attackBulletBonus.attack && PlayerController._isAttack));
+    }
+
+    [Fact]
+    public void Job6_Panels()
+    {
+        Saved(1000, 1);
+        Scene s = Fight();
+        // Nothing in the game opens the unlock panel; both answers close it.
+        GamePlayManager.Instance.ChangePanel(StateGamePlay.UNLOCK);
+        Engine.Run(0.5f);
+        Assert.True(s.Click("BtnYes"));
+        Assert.False(Shown(s, "PanelUnlock"));
+
+        s.Click("BtnPause");
+        Engine.Run(0.5f);
+        Assert.True(Shown(s, "PanelPause"));
+        Assert.Equal(0, Time.timeScale);
+        s.Click("PanelPause/BtnMusic");
+        Assert.Equal("music_off", Sprite(s, "PanelPause/BtnMusic"));
+        s.Click("BtnResume");
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(Shown(s, "PanelPause"));
+
+        // Death in Classic: a 6 s revive offer; 150 coins revive.
+        Assert.True(Play(s, 60, () => Shown(s, "PanelMoreLive"), () => At(Object.FindObjectOfType<Enemy>())));
+        Assert.True(s.Click("BtnCoin"));
+        Assert.Equal(850, GameManager.rootData.Info.coin);
+        Assert.False(Shown(s, "PanelMoreLive"));
+        Assert.True(Play(s, 60, () => Shown(s, "PanelMoreLive"), () => At(Object.FindObjectOfType<Enemy>())));
+        Engine.Run(7);
+        Assert.True(Shown(s, "PanelDeafeated") && !Shown(s, "PanelDeafeated/BtnHome"));
+        s.Click("BtnLevel");
+        Assert.True(Shown(s, "SelectLevel"));
+
+        // Complete: stars, counted-up result, saved, next level open, a box and the double reward.
+        s.Click("Level1");
+        s.Click("BtnFight");
+        Assert.True(Play(s, 200, () => Shown(s, "PanelComplete")));
+        int coin = GamePlayManager.Instance._Coin, score = GamePlayManager.Instance._Score;
+        Assert.StartsWith("<color=red>Still Alive</color>", Text(s, "TxtStars"));
+        Assert.Equal("star_off", Sprite(s, "PanelComplete/Star1"));
+        Assert.Equal("star_on", Sprite(s, "PanelComplete/Star3"));
+        Engine.Run(1.5f);
+        Assert.Equal("SCORE: " + score, Text(s, "PanelComplete/TxtScore"));
+        Assert.Equal("COIN: " + coin, Text(s, "PanelComplete/TxtCoin"));
+        Assert.Equal(2, GameManager.rootData.Challenge.max_level);
+        Assert.Equal(score, SelectLevel.SelectLevelData.Instance.root.GetLevel(1).Score);
+        Assert.True(SelectLevel.SelectLevelData.Instance.root.GetLevel(2).Enable);
+        int bank = GameManager.rootData.Info.coin;
+        s.Click("Box2");
+        Assert.False(s.Click("Box1"));
+        Assert.Equal("box_open", Sprite(s, "Box2"));
+        int prize = int.Parse(Text(s, "TxtValue").Substring(2));
+        Assert.Equal(bank + prize, GameManager.rootData.Info.coin);
+        s.Click("BtnDoubleReward");
+        Assert.Equal(coin * 2, GamePlayManager.Instance._Coin);
+        s.Click("BtnContinue");
+        Engine.Run(1);
+        Assert.True(Shown(s, "SelectLevel") && s.Get<Button>("Level2").interactable);
+
+        // Outside Classic a death goes to the defeat panel: coins banked, best score kept.
+        s = Fight(ModeGame.ENDLESS);
+        Assert.True(Play(s, 60, () => Shown(s, "PanelDeafeated"), () => At(Object.FindObjectOfType<Enemy>())));
+        Engine.Run(1.5f);
+        Assert.True(Shown(s, "PanelDeafeated/BtnHome"));
+        Assert.Equal(GamePlayManager.Instance._Score, GameManager.rootData.Info.hiScore);
+        s.Click("PanelDeafeated/BtnHome");
+        Assert.True(Shown(s, "Home"));
+    }
+
+    [Fact]
+    public void Job7_MusicPerScreenEffectsAndSettings()
+    {
+        Scene s = Scene.Build(ModeGame.Classic);
+        AudioSource[] sources = s.Get<SoundManager>("SoundManager").GetComponents<AudioSource>();
+        AudioSource click = sources[0], music = sources[1];
+        Assert.Equal("audioHome", music.clip.name);
+        s.Click("BtnPlay");
+        Assert.Equal("audioSelectLevel", music.clip.name);
+        Assert.Equal("audioClickButton", click.clip.name);
+        Assert.True(click.isPlaying);
+        s.Click("Level1");
+        s.Click("BtnFight");
+        Assert.StartsWith("gameplay", music.clip.name);
+        Engine.Run(1);
+        Assert.Contains(s.Get<SoundManager>("SoundManager").GetComponents<AudioSource>(), a => a.clip?.name == "bullet1");
+
+        s.Click("BtnPause");
+        Engine.Run(0.5f);
+        s.Click("PanelPause/BtnMusic");
+        s.Click("PanelPause/BtnSound");
+        Assert.True(music.mute && click.mute);
+        Assert.False(GameManager.rootData.Info.Music || GameManager.rootData.Info.Sound);
+        s.Click("PanelPause/BtnSound");
+        Assert.False(click.mute);
+        Assert.True(music.mute);
+    }
+
+    [Fact]
+    public void Job8_AdServiceRemoteValuesAndTestScreen()
+    {
+        string remote = Path.Combine(Path.GetTempPath(), "remote-" + Guid.NewGuid() + ".json");
+        File.WriteAllText(remote, "{\"apiInfor_android\":\"{\\\"UnityId\\\":\\\"999\\\",\\\"StoreLink\\\":\\\"Studio\\\",\\\"BundleId\\\":\\\"com.remote.game\\\"}\"}");
+        Environment.SetEnvironmentVariable("REMOTE_CONFIG_FILE", remote);
+        Scene s = Scene.Build(ModeGame.Classic);
+        File.Delete(remote);
+        Assert.Contains("[UnityAds] init 999", log.ToString());
+
+        string Status(string button)
+        {
+            s.Click(button);
+            return Text(s, "TxtStatus");
+        }
+        Assert.Equal("Call show banner!", Status("BtnShowBanner"));
+        Assert.Equal("Call hide banner!", Status("BtnHideBanner"));
+        Assert.Equal("Show full closed!", Status("BtnShowFull"));
+        Assert.Equal("Show reward finish & closed!", Status("BtnShowReward"));
+        Assert.Equal("Call go to store!", Status("BtnGotoStore"));
+        Assert.Equal("Call go to game!", Status("BtnGotoGame"));
+        s.Click("BtnShowFullMore");
+        string[] lines = log.ToString().Split(Environment.NewLine);
+        Assert.Equal(new[] { "[Admob] show banner", "[Admob] hide banner", "[Admob] show interstitial", "[Admob] show rewarded video",
+            "OpenURL: https://play.google.com/store/apps/developer?id=Studio", "OpenURL: https://play.google.com/store/apps/details?id=com.remote.game",
+            "[Moregame] show more games" }, lines.Where(l => l.StartsWith("[Admob] show") || l.StartsWith("[Admob] hide") || l.StartsWith("OpenURL") || l.StartsWith("[Moregame]")));
+
+        // Back from the store: no interstitial; the next time back from the background: one.
+        int Interstitials() => log.ToString().Split("[Admob] show interstitial").Length - 1;
+        s.Pause(true);
+        s.Pause(false);
+        Assert.Equal(1, Interstitials());
+        s.Pause(true);
+        s.Pause(false);
+        Assert.Equal(2, Interstitials());
+        s.Click("BtnPlay");
+        s.Click("Level1");
+        s.Click("BtnFight");
+        s.Click("BtnPause");
+        Assert.Equal(3, Interstitials());
+    }
+}
