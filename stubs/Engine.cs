@@ -5,6 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -22,14 +24,42 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Timer> timers = new List<Timer>();
         internal static readonly List<(Object o, float at)> destroys = new List<(Object, float)>();
+        static double time, unscaledTime;
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
+        /// <summary>
+        /// Runs one frame on the main thread's task scheduler, so task continuations that the game
+        /// queues (ContinueWith) run at the start of a later frame, in order, as on a main thread.
+        /// </summary>
         public static void Frame()
         {
+            var frame = new Task(FrameBody);
+            frame.RunSynchronously(mainThread);
+            if (frame.IsFaulted) ExceptionDispatchInfo.Capture(frame.Exception.InnerException).Throw();
+        }
+
+        static readonly MainThread mainThread = new MainThread();
+
+        sealed class MainThread : TaskScheduler
+        {
+            readonly Queue<Task> queue = new Queue<Task>();
+            protected override void QueueTask(Task task) { lock (queue) queue.Enqueue(task); }
+            protected override bool TryExecuteTaskInline(Task task, bool queued) => !queued && TryExecuteTask(task);
+            protected override IEnumerable<Task> GetScheduledTasks() { lock (queue) return queue.ToArray(); }
+            internal void Drain()
+            {
+                for (Task task; ; TryExecuteTask(task))
+                    lock (queue) { if (queue.Count == 0) return; task = queue.Dequeue(); }
+            }
+        }
+
+        static void FrameBody()
+        {
+            mainThread.Drain();
             Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
-            Time.time += Time.deltaTime;
-            Time.unscaledTime += FrameTime;
+            Time.time = (float)(time += Time.deltaTime);
+            Time.unscaledTime = (float)(unscaledTime += FrameTime);
             Time.frameCount++;
             var bs = behaviours.ToArray();
             foreach (var b in bs) if (b.live && !b.started) { b.started = true; Send(b, "Start"); }
@@ -64,6 +94,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); colliders.Clear(); coroutines.Clear(); timers.Clear(); destroys.Clear();
             Physics2D.pairs.Clear();
             Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0;
+            time = unscaledTime = 0;
             Time.timeScale = 1;
             Time.frameCount = 0;
             Input.mousePosition = Vector3.zero;

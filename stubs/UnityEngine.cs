@@ -17,7 +17,6 @@ namespace UnityEngine
         [NonSerialized] internal bool destroyed;
         [NonSerialized] string _name;
         public virtual string name { get => _name; set => _name = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().Name + ")";
         static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
         public static implicit operator bool(Object o) => Alive(o);
@@ -34,13 +33,11 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target) { }
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (var g in Engine.objects.ToArray())
+            foreach (var g in Engine.objects)
                 if (g.activeInHierarchy)
                     foreach (var c in g.comps) if (c is T t) return t;
             return null;
         }
-        public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object =>
-            Engine.objects.Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.comps.OfType<T>()).ToArray();
     }
 
     public sealed class GameObject : Object
@@ -86,9 +83,7 @@ namespace UnityEngine
             active = value;
             Engine.SyncTree(_t);
         }
-        public bool CompareTag(string t) => tag == t;
         public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
-        public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -103,11 +98,6 @@ namespace UnityEngine
             l.AddRange(t.go.comps.OfType<T>());
             foreach (var k in t.kids) Collect(k, all, l);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = _t; t != null; t = t._parent) { var c = t.go.GetComponent<T>(); if (c != null) return c; }
-            return default;
-        }
     }
 
     public class Component : Object
@@ -117,13 +107,10 @@ namespace UnityEngine
         public Transform transform => go._t;
         public override string name { get => go.name; set => go.name = value; }
         public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -139,7 +126,7 @@ namespace UnityEngine
 
     /// <summary>Position is kept in world space; moving a parent moves its children by the same
     /// offset. Rotation and scale of parents do not affect children.</summary>
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform _parent;
         [NonSerialized] internal List<Transform> kids = new List<Transform>();
@@ -154,20 +141,14 @@ namespace UnityEngine
             get => _parent == null ? _pos : _pos - _parent._pos;
             set => position = (_parent == null ? Vector3.zero : _parent._pos) + value;
         }
-        public Quaternion localRotation { get => rotation; set => rotation = value; }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => eulerAngles; set => eulerAngles = value; }
         public Vector3 lossyScale
         {
             get { var s = localScale; for (var p = _parent; p != null; p = p._parent) s = Vector3.Scale(s, p.localScale); return s; }
         }
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
         public Transform parent { get => _parent; set => SetParent(value); }
         public int childCount => kids.Count;
         public Transform GetChild(int index) => kids[index];
         public void SetPositionAndRotation(Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
-        public void Translate(Vector3 translation) => position += translation;
         public void SetParent(Transform p, bool worldPositionStays = true)
         {
             var local = localPosition;
@@ -177,14 +158,9 @@ namespace UnityEngine
             if (!worldPositionStays) localPosition = local;
             Engine.SyncTree(this);
         }
-        public IEnumerator GetEnumerator() => kids.ToList().GetEnumerator();
     }
 
-    public class RectTransform : Transform
-    {
-        public Vector2 sizeDelta;
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = value; }
-    }
+    public class RectTransform : Transform { }
 
     public class MonoBehaviour : Behaviour
     {
@@ -221,7 +197,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Engine.timers.Add(new Engine.Timer { b = this, m = methodName, at = Time.time + time });
         public void CancelInvoke() => Engine.timers.RemoveAll(t => t.b == this);
         public void CancelInvoke(string methodName) => Engine.timers.RemoveAll(t => t.b == this && t.m == methodName);
-        public bool IsInvoking(string methodName) => Engine.timers.Exists(t => t.b == this && t.m == methodName);
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -299,7 +274,6 @@ namespace UnityEngine
     {
         public static float deltaTime, unscaledDeltaTime, time, unscaledTime, timeScale = 1f;
         public static int frameCount;
-        public static float realtimeSinceStartup => unscaledTime;
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

@@ -132,7 +132,6 @@ namespace UnityEngine
         [NonSerialized] float start;
         public bool isPlaying => playing && isActiveAndEnabled && clip && (loop || Time.unscaledTime < start + clip.length);
         public void Play() { playing = true; start = Time.unscaledTime; }
-        public void Stop() => playing = false;
     }
 
     public class Sprite : Object { }
@@ -160,7 +159,6 @@ namespace UnityEngine
         Vector3[] positions = new Vector3[0];
         public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public class ParticleSystem : Component
@@ -199,7 +197,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger;
         internal Vector2 Center
         {
             get { var s = transform.lossyScale; var p = transform.position; return new Vector2(p.x + offset.x * s.x, p.y + offset.y * s.y); }
@@ -210,7 +207,7 @@ namespace UnityEngine
     }
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         internal override Vector2 Half { get { var s = transform.lossyScale; return new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2); } }
     }
     public class CircleCollider2D : Collider2D
