@@ -11,7 +11,7 @@ static class Program
     static int Main(string[] args)
     {
         ModeGame mode;
-        if (args.Length > 1 || !Enum.TryParse(args.Length == 0 ? "Classic" : args[0], true, out mode))
+        if (args.Length > 1 || !Enum.TryParse(args.Length == 0 ? "Classic" : args[0], true, out mode) || !Enum.IsDefined(mode))
         {
             Console.Error.WriteLine("usage: GameHost [Classic|ENDLESS|PvP]");
             return 2;

@@ -5,7 +5,6 @@
 // to it (click, move, pause, the editor's context menu items) and what they see (Show).
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -17,14 +16,14 @@ using UnityEngine.UI;
 
 public class Scene
 {
-    const int LAYER_ENEMY = 8;
+    // Layers: Player2's beam hits the enemy layer; enemy shots have one of their own.
+    const int LAYER_ENEMY = 8, LAYER_ENEMY_SHOT = 9;
     const BindingFlags FIELDS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
     // Scene roots in load order; the level screen is saved inactive.
     readonly List<GameObject> roots = new List<GameObject>();
     readonly Dictionary<string, Bullet> bullets = new Dictionary<string, Bullet>();
     GameManager game;
-    API api;
 
     /// <summary>
     /// Loads the scene in a fresh world, as a new process would, and runs its first frame.
@@ -39,7 +38,6 @@ public class Scene
             root.SetActive(root.name != "SelectLevel");
         }
         Engine.Frame();
-        scene.WaitStartUp();
         return scene;
     }
 
@@ -65,28 +63,15 @@ public class Scene
         API.IsBannerShowing = true;
     }
 
-    /// <summary>
-    /// The ad service starts on task continuations (Firebase); Unity's frames take real time, so
-    /// they are done within the first frames. Here frames take none: wait for them, then let the
-    /// service's coroutines see it.
-    /// </summary>
-    void WaitStartUp()
-    {
-        Stopwatch watch = Stopwatch.StartNew();
-        while (!(api.IsFirebaseInitCompleted && (api.IsFirebaseFetchCompleted || !api.IsUseRemoteData)) && watch.ElapsedMilliseconds < 5000)
-        {
-            System.Threading.Thread.Sleep(1);
-        }
-        Engine.Frame();
-    }
-
     // ---- what a player does and sees
 
     /// <summary>
-    /// Clicks the active button of that name (a path "Parent/Name" also works), then runs a frame.
+    /// Clicks the active button of that name (a path "Parent/Name" also works). The click lands
+    /// in the next frame, after the Start of what the last one showed, as Unity's input does.
     /// </summary>
     public bool Click(string name)
     {
+        Engine.Frame();
         Button button = Buttons().FirstOrDefault(b => Matches(b.transform, name.Split('/')));
         if (!button)
         {
@@ -100,7 +85,6 @@ public class Scene
             return false;
         }
         button.onClick.Invoke();
-        Engine.Frame();
         return true;
     }
 
@@ -166,7 +150,7 @@ public class Scene
 
     static string Tint(Color c)
     {
-        return c.r == 1 && c.g == 1 && c.b == 1 && c.a == 1 ? string.Empty : $" (color {c.r:0.##},{c.g:0.##},{c.b:0.##},{c.a:0.##})";
+        return c.r == 1 && c.g == 1 && c.b == 1 && c.a == 1 ? string.Empty : FormattableString.Invariant($" (color {c.r:0.##},{c.g:0.##},{c.b:0.##},{c.a:0.##})");
     }
 
     IEnumerable<Button> Buttons()
@@ -255,35 +239,34 @@ public class Scene
         return skeleton;
     }
 
-    static Text Label(string name, GameObject parent, string text, float x = 0, float y = 0, bool active = true)
+    static Text Label(string name, GameObject parent, string text, bool active = true)
     {
-        Text label = Add<Text>(Go(name, parent, x, y, active));
+        Text label = Add<Text>(Go(name, parent, 0, 0, active));
         label.text = text;
         return label;
     }
 
-    static Image Picture(string name, GameObject parent, string sprite, float x = 0, float y = 0)
+    static Image Picture(string name, GameObject parent, string sprite)
     {
-        Image image = Add<Image>(Go(name, parent, x, y));
+        Image image = Add<Image>(Go(name, parent));
         image.sprite = Art(sprite);
         return image;
     }
 
-    static Button Btn(string name, GameObject parent, string sprite, UnityAction onClick = null, float x = 0, float y = 0)
+    static Button Btn(string name, GameObject parent, string sprite, UnityAction onClick = null)
     {
-        Image image = Picture(name, parent, sprite, x, y);
+        Image image = Picture(name, parent, sprite);
         Button button = Add<Button>(image.gameObject);
         if (onClick != null)
             button.onClick.AddListener(onClick);
         return button;
     }
 
-    static GameObject Panel(string name, GameObject parent, StateGamePlay state, out PanelUI panel, Type type)
+    static T Panel<T>(string name, GameObject parent, StateGamePlay state) where T : PanelUI
     {
-        GameObject go = Go(name, parent, 0, 0, false);
-        panel = (PanelUI)go.AddComponent(type);
+        T panel = Add<T>(Go(name, parent, 0, 0, false));
         panel._state = state;
-        return go;
+        return panel;
     }
 
     /// <summary>
@@ -294,6 +277,7 @@ public class Scene
         if (bullets.TryGetValue(name, out Bullet known))
             return known;
         GameObject go = Prefab(name);
+        go.layer = isPlayer ? 0 : LAYER_ENEMY_SHOT;
         Add<CircleCollider2D>(go).radius = 0.15f;
         Bullet bullet = (Bullet)go.AddComponent(type);
         bullet.isPlayer = isPlayer;
@@ -319,7 +303,7 @@ public class Scene
                 f.SetValue(sound, new AudioClip { name = f.Name });
         sound.audioGamePlays = new[] { new AudioClip { name = "gameplay1" }, new AudioClip { name = "gameplay2" } };
 
-        api = Add<API>(Root("API"));
+        API api = Add<API>(Root("API"));
         api.IsEnableDebug = true;
         api.IsShowFullOnPause = true;
         api.IsUseRemoteData = true;
@@ -331,8 +315,8 @@ public class Scene
         GameObject home = Root("Home");
         SceneGame homeScreen = Add<SceneGame>(home);
         homeScreen._state = StateScene.HOME;
-        Label("TxtTitle", home, "SPACE SHOOTER", 0, 3);
-        Btn("BtnPlay", home, "button_play", () => game.OnClickPlay((int)game._modeGame), 0, -1);
+        Label("TxtTitle", home, "SPACE SHOOTER");
+        Btn("BtnPlay", home, "button_play", () => game.OnClickPlay((int)mode));
 
         GamePlayManager play = LoadPlay(Root("GamePlay"));
         SelectLevelManager select = LoadSelectLevel(Root("SelectLevel"));
@@ -355,10 +339,10 @@ public class Scene
         Add<SelectLevelData>(root);
         SelectLevelManager level = Add<SelectLevelManager>(root);
         level._state = StateScene.SELECTLEVEL;
-        level.txtCoin = Label("TxtCoin", root, "0", 2, 5.5f);
-        level.btnSound = Btn("BtnSound", root, "sound_on", null, -2.5f, 5.5f);
-        level.btnMusic = Btn("BtnMusic", root, "music_on", null, -1.5f, 5.5f);
-        Btn("BtnHome", root, "button_home", game.OnClickHome, -3, 5.5f);
+        level.txtCoin = Label("TxtCoin", root, "0");
+        level.btnSound = Btn("BtnSound", root, "sound_on", null);
+        level.btnMusic = Btn("BtnMusic", root, "music_on", null);
+        Btn("BtnHome", root, "button_home", game.OnClickHome);
 
         GameObject map = Go("Map", root);
         GameObject content = new GameObject("Content", typeof(RectTransform));
@@ -382,28 +366,28 @@ public class Scene
             Set(button, "imgButton", image);
             Set(button, "btn", Add<Button>(go));
             Set(button, "txtLevel", Label("TxtLevel", go, count.ToString()));
-            GameObject stars = Go("Stars", go, 0, -0.5f);
+            GameObject stars = Go("Stars", go);
             Set(button, "trnStar", stars.transform);
-            Set(button, "Stars", Enumerable.Range(1, 3).Select(i => Picture("Star" + i, stars, "star_off", 0.3f * (i - 2))).ToArray());
+            Set(button, "Stars", Enumerable.Range(1, 3).Select(i => Picture("Star" + i, stars, "star_off")).ToArray());
         }
         mapLevel.count = count;
         level.goMap = map;
         level.goEndless = Go("Endless", root);
         Label("TxtEndless", level.goEndless, "ENDLESS");
-        level.txtHighScore = Label("TxtHighScore", root, string.Empty, 0, -2);
+        level.txtHighScore = Label("TxtHighScore", root, string.Empty);
 
-        Set(level, "character", Enumerable.Range(1, 3).Select(i => Picture("Ship" + i, root, "ship" + i, 0, -3.5f).gameObject).ToList());
-        Set(level, "dots", Enumerable.Range(1, 3).Select(i => Picture("Dot" + i, root, "dot_off", 0.3f * (i - 2), -4.3f)).ToList());
+        Set(level, "character", Enumerable.Range(1, 3).Select(i => Picture("Ship" + i, root, "ship" + i).gameObject).ToList());
+        Set(level, "dots", Enumerable.Range(1, 3).Select(i => Picture("Dot" + i, root, "dot_off")).ToList());
         level._spritesButtonLevel = Arts("level_open", "level_locked");
         level._spritesStar = Arts("star_on", "star_off");
         level._spritesDot = Arts("dot_on", "dot_off");
-        level.damagerLevels = Enumerable.Range(1, 5).Select(i => Picture("Power" + i, root, "power", 1.5f + 0.3f * i, -3.5f)).ToArray();
-        Btn("BtnPrev", root, "arrow_left", level.OnClickPrev, -2.5f, -3.5f);
-        Btn("BtnNext", root, "arrow_right", level.OnClickNext, 2.5f, -3.5f);
-        level.txtUnlockLevel = Label("TxtUnlockLevel", root, string.Empty, 0, -4.8f);
-        level.txtCoinUnlock = Label("TxtCoinUnlock", Picture("CoinUnlock", root, "coin", 0, -5.2f).gameObject, string.Empty);
-        level.btnUnlock = Btn("BtnUnlock", root, "button_unlock", null, 0, -5.6f);
-        level.btnFight = Btn("BtnFight", root, "button_fight", game.OnClickFight, 0, -5.6f);
+        level.damagerLevels = Enumerable.Range(1, 5).Select(i => Picture("Power" + i, root, "power")).ToArray();
+        Btn("BtnPrev", root, "arrow_left", level.OnClickPrev);
+        Btn("BtnNext", root, "arrow_right", level.OnClickNext);
+        level.txtUnlockLevel = Label("TxtUnlockLevel", root, string.Empty);
+        level.txtCoinUnlock = Label("TxtCoinUnlock", Picture("CoinUnlock", root, "coin").gameObject, string.Empty);
+        level.btnUnlock = Btn("BtnUnlock", root, "button_unlock", null);
+        level.btnFight = Btn("BtnFight", root, "button_fight", game.OnClickFight);
         return level;
     }
 
@@ -423,19 +407,19 @@ public class Scene
         LoadPlayer(root);
 
         // The panel of the NONE state holds nothing: the play itself shows.
-        Panel("PanelPlay", root, StateGamePlay.NONE, out PanelUI none, typeof(PanelUI));
+        PanelUI none = Panel<PanelUI>("PanelPlay", root, StateGamePlay.NONE);
         GameObject hud = Go("Hud", root);
-        play.txtLevel = Label("TxtLevel", hud, string.Empty, -2.5f, 5.5f);
-        play.txtScore = Label("TxtScore", hud, string.Empty, 0, 5.5f);
-        play.txtCoin = Label("TxtCoin", hud, string.Empty, 2, 5.5f);
-        Btn("BtnPause", hud, "button_pause", play.OnClickPause, 3, 5.5f);
-        play.goPvP = Label("PvP", root, "PvP", 0, 4.8f, false).gameObject;
+        play.txtLevel = Label("TxtLevel", hud, string.Empty);
+        play.txtScore = Label("TxtScore", hud, string.Empty);
+        play.txtCoin = Label("TxtCoin", hud, string.Empty);
+        Btn("BtnPause", hud, "button_pause", play.OnClickPause);
+        play.goPvP = Label("PvP", root, "PvP", false).gameObject;
 
         GameObject warningGo = Go("BossWarning", root, 0, 0, false);
         BossWarning warning = Add<BossWarning>(warningGo);
         Set(warning, "canvasGroup", Add<CanvasGroup>(warningGo));
-        warning.imgWarning1 = Add<RawImage>(Go("WarningStrip1", warningGo, 0, 0.5f));
-        warning.imgWarning2 = Add<RawImage>(Go("WarningStrip2", warningGo, 0, -0.5f));
+        warning.imgWarning1 = Add<RawImage>(Go("WarningStrip1", warningGo));
+        warning.imgWarning2 = Add<RawImage>(Go("WarningStrip2", warningGo));
         warning.imgWarning = Picture("Warning", warningGo, "warning_boss");
 
         GameObject mapGo = Go("LoadMap", root);
@@ -450,66 +434,66 @@ public class Scene
         Add<ParticleSystem>(loadMap.effBossDie);
         play.loadMap = loadMap;
 
-        PanelUI pausePanel, completePanel, moreLivePanel, defeatPanel, unlockPanel;
-        GameObject pauseGo = Panel("PanelPause", root, StateGamePlay.PAUSE, out pausePanel, typeof(PanelPause));
-        PanelPause pause = (PanelPause)pausePanel;
-        Label("TxtPause", pauseGo, "PAUSE", 0, 2);
-        pause.btnSound = Btn("BtnSound", pauseGo, "sound_on", null, -1, 0);
-        pause.btnMusic = Btn("BtnMusic", pauseGo, "music_on", null, 1, 0);
-        Btn("BtnResume", pauseGo, "button_resume", play.SetDefault, 0, -1.5f);
-        Btn("BtnHome", pauseGo, "button_home", game.OnClickHome, 0, -3);
+        PanelPause pause = Panel<PanelPause>("PanelPause", root, StateGamePlay.PAUSE);
+        GameObject pauseGo = pause.gameObject;
+        Label("TxtPause", pauseGo, "PAUSE");
+        pause.btnSound = Btn("BtnSound", pauseGo, "sound_on", null);
+        pause.btnMusic = Btn("BtnMusic", pauseGo, "music_on", null);
+        Btn("BtnResume", pauseGo, "button_resume", play.SetDefault);
+        Btn("BtnHome", pauseGo, "button_home", game.OnClickHome);
 
-        GameObject completeGo = Panel("PanelComplete", root, StateGamePlay.COMPLETE, out completePanel, typeof(PanelComplete));
-        PanelComplete complete = (PanelComplete)completePanel;
-        Label("TxtComplete", completeGo, "LEVEL COMPLETE", 0, 4.5f);
-        complete.stars = Enumerable.Range(1, 3).Select(i => Picture("Star" + i, completeGo, "star_off", i - 2, 3.5f)).ToArray();
+        PanelComplete complete = Panel<PanelComplete>("PanelComplete", root, StateGamePlay.COMPLETE);
+        GameObject completeGo = complete.gameObject;
+        Label("TxtComplete", completeGo, "LEVEL COMPLETE");
+        complete.stars = Enumerable.Range(1, 3).Select(i => Picture("Star" + i, completeGo, "star_off")).ToArray();
         complete.spriteStars = Arts("star_off", "star_on");
-        GameObject effect = Go("EffectComplete", completeGo, 0, 3.5f);
+        GameObject effect = Go("EffectComplete", completeGo);
         complete.effectComplete = Add<EffectComplete>(effect);
-        complete.effectComplete.stars = Enumerable.Range(1, 3).Select(i => Picture("StarFx" + i, effect, "star_big", i - 2, 0).gameObject).ToArray();
-        complete.txtStars = Label("TxtStars", completeGo, string.Empty, 0, 2);
-        complete.txtScore = Label("TxtScore", completeGo, string.Empty, 0, 0.5f);
-        complete.txtCoin = Label("TxtCoin", completeGo, string.Empty, 0, 0);
+        complete.effectComplete.stars = Enumerable.Range(1, 3).Select(i => Picture("StarFx" + i, effect, "star_big").gameObject).ToArray();
+        complete.txtStars = Label("TxtStars", completeGo, string.Empty);
+        complete.txtScore = Label("TxtScore", completeGo, string.Empty);
+        complete.txtCoin = Label("TxtCoin", completeGo, string.Empty);
         complete.spritesBoxs = Arts("box_closed", "box_open");
         complete.boxs = new Image[3];
         for (int i = 0; i < 3; i++)
         {
-            Image box = Picture("Box" + (i + 1), completeGo, "box_closed", 1.5f * (i - 1), -1.5f);
+            Image box = Picture("Box" + (i + 1), completeGo, "box_closed");
             Add<Button>(box.gameObject).onClick.AddListener(() => complete.OpenBox(box));
             complete.boxs[i] = box;
         }
         complete.openBox = Picture("OpenBox", completeGo, "box_light").gameObject;
-        complete.txtValue = Label("TxtValue", completeGo, string.Empty, 0, -1, false);
-        Btn("BtnDoubleReward", completeGo, "button_video", complete.OnClickDoubleReward, 0, -3);
-        Btn("BtnContinue", completeGo, "button_next", game.OnClickLevel, 0, -4.5f);
+        complete.txtValue = Label("TxtValue", completeGo, string.Empty, false);
+        Btn("BtnDoubleReward", completeGo, "button_video", complete.OnClickDoubleReward);
+        Btn("BtnContinue", completeGo, "button_next", game.OnClickLevel);
 
-        GameObject moreGo = Panel("PanelMoreLive", root, StateGamePlay.MORELIVE, out moreLivePanel, typeof(PanelMoreLive));
-        PanelMoreLive more = (PanelMoreLive)moreLivePanel;
-        Label("TxtContinue", moreGo, "CONTINUE?", 0, 2);
-        more.txtTime = Label("TxtTime", moreGo, "6", 0, 1);
-        more.btnShowVideo = Btn("BtnShowVideo", moreGo, "button_video", more.OnClickWatchVideo, -1, -0.5f);
+        PanelMoreLive more = Panel<PanelMoreLive>("PanelMoreLive", root, StateGamePlay.MORELIVE);
+        GameObject moreGo = more.gameObject;
+        Label("TxtContinue", moreGo, "CONTINUE?");
+        more.txtTime = Label("TxtTime", moreGo, "6");
+        more.btnShowVideo = Btn("BtnShowVideo", moreGo, "button_video", more.OnClickWatchVideo);
         more.NumCoin = 150;
-        more.buttonCoin = Btn("BtnCoin", moreGo, "button_coin", more.OnClickUseCoin, 1, -0.5f);
+        more.buttonCoin = Btn("BtnCoin", moreGo, "button_coin", more.OnClickUseCoin);
         Label("TxtPrice", more.buttonCoin.gameObject, more.NumCoin.ToString());
-        Btn("BtnSkip", moreGo, "button_skip", more.OnClickSkip, 0, -2);
+        Btn("BtnSkip", moreGo, "button_skip", more.OnClickSkip);
 
-        GameObject defeatGo = Panel("PanelDeafeated", root, StateGamePlay.DEAFEATED, out defeatPanel, typeof(PanelDeafeated));
-        PanelDeafeated defeat = (PanelDeafeated)defeatPanel;
-        Label("TxtGameOver", defeatGo, "GAME OVER", 0, 2);
-        defeat.txtCoin = Label("TxtCoin", defeatGo, string.Empty, 0, 1);
-        Btn("BtnMoreLive", defeatGo, "button_revive", defeat.OnClickMoreLive, 0, -0.5f);
-        defeat.btnLevel = Btn("BtnLevel", defeatGo, "button_level", game.OnClickLevel, -1, -2);
-        defeat.btnHome = Btn("BtnHome", defeatGo, "button_home", game.OnClickHome, 1, -2);
+        PanelDeafeated defeat = Panel<PanelDeafeated>("PanelDeafeated", root, StateGamePlay.DEAFEATED);
+        GameObject defeatGo = defeat.gameObject;
+        Label("TxtGameOver", defeatGo, "GAME OVER");
+        defeat.txtCoin = Label("TxtCoin", defeatGo, string.Empty);
+        Btn("BtnMoreLive", defeatGo, "button_revive", defeat.OnClickMoreLive);
+        defeat.btnLevel = Btn("BtnLevel", defeatGo, "button_level", game.OnClickLevel);
+        defeat.btnHome = Btn("BtnHome", defeatGo, "button_home", game.OnClickHome);
         defeat.btnHome.gameObject.SetActive(false);
         defeat.panelMoreLive = more;
         more.panelDeafeated = defeat;
 
-        GameObject unlockGo = Panel("PanelUnlock", root, StateGamePlay.UNLOCK, out unlockPanel, typeof(PanelUnlock));
-        Label("TxtUnlock", unlockGo, "UNLOCK THIS SHIP?", 0, 1);
-        Btn("BtnYes", unlockGo, "button_yes", ((PanelUnlock)unlockPanel).OnClickYes, -1, -1);
-        Btn("BtnNo", unlockGo, "button_no", ((PanelUnlock)unlockPanel).OnClickNo, 1, -1);
+        PanelUnlock unlock = Panel<PanelUnlock>("PanelUnlock", root, StateGamePlay.UNLOCK);
+        GameObject unlockGo = unlock.gameObject;
+        Label("TxtUnlock", unlockGo, "UNLOCK THIS SHIP?");
+        Btn("BtnYes", unlockGo, "button_yes", unlock.OnClickYes);
+        Btn("BtnNo", unlockGo, "button_no", unlock.OnClickNo);
 
-        play.panelsGamePlay = new[] { none, pausePanel, completePanel, moreLivePanel, defeatPanel, unlockPanel };
+        play.panelsGamePlay = new PanelUI[] { none, pause, complete, more, defeat, unlock };
 
         GameObject item = Prefab("Item");
         Add<CircleCollider2D>(item).radius = 0.4f;
@@ -555,8 +539,7 @@ public class Scene
 
         Player2 p2 = Ship<Player2>(ship, "Player2", new Color(1, 0.9f, 0.3f));
         p2._mask = 1 << LAYER_ENEMY;
-        // Where the beam ends when it hits nothing: y 8 over the ship at its start point.
-        p2.trnTarget = Go("Target", p2.gameObject, 0, 12).transform;
+        p2.trnTarget = Go("Target", p2.gameObject, 0, 8).transform;
         // Damage a frame while the beam touches.
         p2.DamageLevels = new[] { 0.05f, 0.07f, 0.09f, 0.12f };
         p2._lighnings = Enumerable.Range(1, 2).Select(i =>
@@ -651,6 +634,7 @@ public class Scene
 
         GameObject strike = Prefab("Enemy1Attack");
         strike.tag = "EnemyAttack";
+        strike.layer = LAYER_ENEMY_SHOT;
         manager.prefabEnemy1Attack = Add<Enemy1Attack>(strike);
         manager.prefabEnemy1Attack.circleCollider2D = Add<CircleCollider2D>(strike);
         manager.prefabEnemy1Attack.minSize = 1;
@@ -726,6 +710,7 @@ public class Scene
         boss.trnCenter = Go("Center", go).transform;
         GameObject laserGo = Go("Laser", go, 0, -0.8f, false);
         laserGo.tag = "EnemyAttack";
+        laserGo.layer = LAYER_ENEMY_SHOT;
         // The beam is drawn towards -x; turned a quarter so it points down at the player.
         laserGo.transform.rotation = Quaternion.Euler(0, 0, 90);
         boss.laser = Add<BulletBoss6_2>(laserGo);

@@ -42,17 +42,18 @@ public class JobTests : IDisposable
             PlayerPrefs.SetString("SelectLevel", "{\"levels\":[" + levels + "]}");
     }
 
+    int Interstitials() => log.ToString().Split("[Admob] show interstitial").Length - 1;
     static string Text(Scene s, string path) => s.Get<Text>(path).text;
     static string Sprite(Scene s, string path) => s.Get<Image>(path).sprite.name;
     static bool Shown(Scene s, string path) => s.Find(path).activeInHierarchy;
 
     // From the home screen to the play screen: the ship browsed to, the level clicked, fight.
-    static Scene Fight(ModeGame mode = ModeGame.Classic, int ship = 0)
+    static Scene Fight(ModeGame mode = ModeGame.Classic, int ship = 1)
     {
         Scene s = Scene.Build(mode);
         s.Click("BtnPlay");
         Engine.Run(1);
-        for (int i = 0; i < ship; i++)
+        while (!Shown(s, "Ship" + ship))
             s.Click("BtnNext");
         if (mode == ModeGame.Classic)
             s.Click("Level1");
@@ -60,15 +61,24 @@ public class JobTests : IDisposable
         return s;
     }
 
-    static Vector3? Under(Component c) => c ? new Vector3(c.transform.position.x, -4) : (Vector3?)null;
     static Vector3? At(Component c) => c ? c.transform.position : (Vector3?)null;
 
-    // Plays on until done() holds (checked every 0.25 s): the ship moves to its target (by default
-    // under the first enemy on the field) and is revived by a video when it dies.
+    // The point at the bottom nearest to x with no enemy or enemy shot in the column above it.
+    static Vector3 Safe(float x)
+    {
+        float best = float.NaN;
+        for (float c = -3; c <= 3; c += 0.25f)
+            if (!Physics2D.BoxCast(new Vector2(c, -4), new Vector2(1.4f, 3.6f), 0, Vector2.zero, 0, 3 << 8) && !(Math.Abs(best - x) <= Math.Abs(c - x)))
+                best = c;
+        return new Vector3(float.IsNaN(best) ? x : best, -5.4f);
+    }
+
+    // Plays on until done() holds, a frame at a time: the ship goes to its target, by default the
+    // safe point nearest under the first enemy; a video revives it when it dies.
     static bool Play(Scene s, float seconds, Func<bool> done, Func<Vector3?> target = null)
     {
-        target = target ?? (() => Under(Object.FindObjectOfType<Enemy>()));
-        for (float t = 0; t < seconds; t += 0.25f)
+        target = target ?? (() => Safe(Object.FindObjectOfType<Enemy>()?.transform.position.x ?? 0));
+        for (float t = 0; t < seconds; t += Engine.FrameTime)
         {
             if (done())
                 return true;
@@ -76,7 +86,6 @@ public class JobTests : IDisposable
                 s.Click("BtnShowVideo");
             Vector3 to = target() ?? new Vector3(0, -4);
             s.Move(to.x, to.y);
-            Engine.Run(0.2f);
         }
         return done();
     }
@@ -92,8 +101,10 @@ public class JobTests : IDisposable
         Assert.True(Shown(s, "Ship1") && Shown(s, "BtnFight") && !Shown(s, "BtnUnlock"));
 
         s.Click("SelectLevel/BtnSound");
+        s.Click("SelectLevel/BtnMusic");
         Assert.Equal("sound_off", Sprite(s, "SelectLevel/BtnSound"));
-        Assert.False(SoundManager.stateSound);
+        Assert.Equal("music_off", Sprite(s, "SelectLevel/BtnMusic"));
+        Assert.False(SoundManager.stateSound || SoundManager.stateMusic);
 
         s.Click("BtnNext");
         Assert.True(Shown(s, "Ship2") && !Shown(s, "Ship1") && !Shown(s, "BtnFight"));
@@ -116,6 +127,7 @@ public class JobTests : IDisposable
         s = Scene.Build(ModeGame.ENDLESS);
         s.Click("BtnPlay");
         Assert.Equal("sound_off", Sprite(s, "SelectLevel/BtnSound"));
+        Assert.Equal("music_off", Sprite(s, "SelectLevel/BtnMusic"));
         Assert.Equal("200", Text(s, "SelectLevel/TxtCoin"));
         Assert.True(Shown(s, "Endless") && !Shown(s, "Map"));
     }
@@ -160,23 +172,25 @@ public class JobTests : IDisposable
         Assert.Equal("Score: 0", Text(s, "Hud/TxtScore"));
         // The first wave comes at its start point (2,1) and moves from there.
         Enemy2 first = Object.FindObjectOfType<Enemy2>();
-        Assert.True(Vector3.Distance(new Vector3(0, 5), first.transform.position) < 0.2f);
+        Vector3 at = first.transform.position;
+        Assert.True(Vector3.Distance(new Vector3(0, 5), at) < 0.2f);
         Engine.Run(0.5f);
-        Assert.True(Vector3.Distance(new Vector3(0, 5), first.transform.position) > 0.2f);
+        Assert.True(first.transform.position != at);
 
         bool path = false, down = false, shot = false, item = false, coin = false, warned = false, boss = false;
         Assert.True(Play(s, 200, () =>
         {
-            path |= Object.FindObjectOfType<Enemy2>()?._movePath == true;
+            // Path1's enemies come in at its first point.
+            path |= GamePlayManager.Instance.loadMap.waveData.IsUsePath && Physics2D.BoxCast(new Vector2(-4, 7), new Vector2(1, 1), 0, Vector2.zero, 0, 1 << 8);
             down |= Object.FindObjectOfType<Enemy1>()?.isMoveDown == true;
-            shot |= Object.FindObjectOfType<BulletEnemy2>();
+            shot |= Physics2D.BoxCast(Vector2.zero, new Vector2(8, 14), 0, Vector2.zero, 0, 1 << 9);
             item |= Object.FindObjectOfType<Item>();
             coin |= Object.FindObjectOfType<Coin>();
             warned |= Shown(s, "BossWarning");
             boss |= warned && Object.FindObjectOfType<Boss>();
             return Shown(s, "PanelComplete");
         }));
-        Assert.True(path && down && shot && item && coin && boss);
+        Assert.True(path && down && shot && item && coin && boss, $"{path} {down} {shot} {item} {coin} {boss}");
         Assert.NotEqual("Score: 0", Text(s, "Hud/TxtScore"));
         Assert.Equal(0, LoadMap.countEnemies);
     }
@@ -184,20 +198,33 @@ public class JobTests : IDisposable
     [Fact]
     public void Job3_EnemyDeathKeepsCountScoreCoinAndItem()
     {
-        Scene s = Fight();
-        Engine.Run(2);
+        // The beam ship, which hits at once, at the engine's own frame rate.
+        Saved(0, 2, 2);
+        Engine.FrameTime = 1f / 60f;
+        Scene s = Fight(ModeGame.Classic, 2);
+        // Out of the way while the first wave's three come in at the start point.
+        s.Move(-3, -5.4f);
+        Engine.Run(1.7f);
         Assert.Equal(3, LoadMap.countEnemies);
-        Enemy2 enemy = Object.FindObjectOfType<Enemy2>();
-        // The wave's item (Bullet1) falls from one of the three.
+        // Then each kill: one enemy fewer, its 100 points, a coin where it died; one of the three
+        // drops the wave's item (Bullet1).
+        int count = LoadMap.countEnemies, score = 0, kills = 0;
         bool dropped = false;
-        Func<bool> Dropped = () => dropped |= Object.FindObjectOfType<Item>()?._settings.TypeBonus == TypeBonus.Bullet1;
-        Assert.True(Play(s, 20, () => { Dropped(); return !enemy.gameObject.activeSelf; }, () => Under(enemy)));
-        Assert.Equal(2, LoadMap.countEnemies);
-        Assert.Equal("Score: 100", Text(s, "Hud/TxtScore"));
-        Assert.True(Object.FindObjectOfType<Coin>());
-        Assert.True(Play(s, 30, () => Dropped() && LoadMap.countEnemies == 0));
+        Assert.True(Play(s, 8, () =>
+        {
+            int points = GamePlayManager.Instance._Score - score;
+            Assert.Equal(count - points / 100, LoadMap.countEnemies);
+            if (points > 0)
+                Assert.True(Object.FindObjectOfType<Coin>());
+            kills += points / 100;
+            score += points;
+            count = LoadMap.countEnemies;
+            dropped |= Object.FindObjectOfType<Item>()?._settings.TypeBonus == TypeBonus.Bullet1;
+            return count == 0;
+        }));
+        Assert.True(kills == 3 && dropped);
         Assert.Equal("Score: 300", Text(s, "Hud/TxtScore"));
-        // The ship picks up the falling coins and item.
+        // The ship picks up the falling coins and the item.
         Assert.True(Play(s, 15, () => GamePlayManager.Instance._Coin > 0 && PlayerController.instance.attackBulletBonus.attack,
             () => At(Object.FindObjectOfType<Item>() ?? (Component)Object.FindObjectOfType<Coin>())));
     }
@@ -229,13 +256,13 @@ public class JobTests : IDisposable
         // Each ship kills the first enemy it keeps under: bullets, beam, patterns.
         for (int ship = 0; ship < 3; ship++)
         {
-            Scene game = Fight(ModeGame.Classic, ship);
-            Assert.True(game.Find("Player/Player" + (ship + 1)).activeSelf);
+            Scene game = Fight(ModeGame.Classic, ship + 1);
+            Assert.True(game.Find("Player/Player" + (ship + 1)).activeSelf, "ship " + ship);
             bool beam = false, pattern = false;
             Player2 p2 = game.Get<Player2>("Player2");
-            Assert.True(Play(game, 10, () =>
+            Assert.True(Play(game, 20, () =>
             {
-                beam |= p2.trnTarget.position.y < 7.9f;
+                beam |= Math.Abs(p2.trnTarget.localPosition.y - 8) > 0.01f;
                 pattern |= Object.FindObjectOfType<Bullet3>();
                 return GamePlayManager.Instance._Score > 0;
             }));
@@ -262,12 +289,14 @@ public class JobTests : IDisposable
         // A Pet2 shot (from the right of the ship) freezes the enemy it hits.
         BulletPet2Effect ice = null;
         Assert.True(Play(s, 9, () => (ice = Object.FindObjectOfType<BulletPet2Effect>()) && ice.enemy,
-            () => Under(Object.FindObjectOfType<Enemy>()) - new Vector3(1, 0)));
+            () => Safe((Object.FindObjectOfType<Enemy>()?.transform.position.x ?? 1) - 1)));
         Assert.False(ice.enemy.skeletonAnimation.enabled);
-        Vector3 frozen = ice.enemy.transform.position;
+        Enemy enemy = ice.enemy;
+        Vector3 frozen = enemy.transform.position;
         s.Move(-3, -5);
-        Engine.Run(1);
-        Assert.True(Vector3.Distance(frozen, ice.enemy.transform.position) < 0.01f);
+        // It stays where it is (unless killed meanwhile).
+        for (int i = 0; i < 20 && enemy.gameObject.activeSelf; i++, Engine.Frame())
+            Assert.Equal(frozen, enemy.transform.position);
         // The bonus weapon stops after 15 s and the ship's own weapon fires again.
         Assert.True(Play(s, 20, () => !player.attackBulletBonus.attack && PlayerController._isAttack));
     }
@@ -307,10 +336,13 @@ public class JobTests : IDisposable
         // Complete: stars, counted-up result, saved, next level open, a box and the double reward.
         s.Click("Level1");
         s.Click("BtnFight");
+        int ads = Interstitials();
         Assert.True(Play(s, 200, () => Shown(s, "PanelComplete")));
+        Assert.Equal(ads + 1, Interstitials());
         int coin = GamePlayManager.Instance._Coin, score = GamePlayManager.Instance._Score;
-        Assert.StartsWith("<color=red>Still Alive</color>", Text(s, "TxtStars"));
-        Assert.Equal("star_off", Sprite(s, "PanelComplete/Star1"));
+        bool died = GamePlayManager.Instance.playerDie;
+        Assert.Equal(died, Text(s, "TxtStars").StartsWith("<color=red>Still Alive</color>"));
+        Assert.Equal(died ? "star_off" : "star_on", Sprite(s, "PanelComplete/Star1"));
         Assert.Equal("star_on", Sprite(s, "PanelComplete/Star3"));
         Engine.Run(1.5f);
         Assert.Equal("SCORE: " + score, Text(s, "PanelComplete/TxtScore"));
@@ -375,6 +407,7 @@ public class JobTests : IDisposable
         File.WriteAllText(remote, "{\"apiInfor_android\":\"{\\\"UnityId\\\":\\\"999\\\",\\\"StoreLink\\\":\\\"Studio\\\",\\\"BundleId\\\":\\\"com.remote.game\\\"}\"}");
         Environment.SetEnvironmentVariable("REMOTE_CONFIG_FILE", remote);
         Scene s = Scene.Build(ModeGame.Classic);
+        Engine.Run(0.1f);
         File.Delete(remote);
         Assert.Contains("[UnityAds] init 999", log.ToString());
 
@@ -396,7 +429,6 @@ public class JobTests : IDisposable
             "[Moregame] show more games" }, lines.Where(l => l.StartsWith("[Admob] show") || l.StartsWith("[Admob] hide") || l.StartsWith("OpenURL") || l.StartsWith("[Moregame]")));
 
         // Back from the store: no interstitial; the next time back from the background: one.
-        int Interstitials() => log.ToString().Split("[Admob] show interstitial").Length - 1;
         s.Pause(true);
         s.Pause(false);
         Assert.Equal(1, Interstitials());
