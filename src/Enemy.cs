@@ -53,11 +53,12 @@ public class Enemy : MonoBehaviour
     }
 
     /// <summary>
-    /// Start point waves: the enemy stays where the manager put it and may shoot.
+    /// Start point waves: the enemy stays where the manager put it; only a path wave picks an
+    /// attacker.
     /// </summary>
     public void Init()
     {
-        isAttack = true;
+        isAttack = false;
         Init(false);
     }
 
@@ -70,7 +71,7 @@ public class Enemy : MonoBehaviour
         transform.position = pos;
         _settings.Health = healthFoe;
         _idItem = -1;
-        isAttack = true;
+        isAttack = false;
         Init(false);
     }
 

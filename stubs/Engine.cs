@@ -1,5 +1,5 @@
 // Plain stand-in for the Unity engine (headless, one scene, one thread): the host-side driver that
-// runs frames (Start, Update, coroutines, Invoke timers, 2D triggers, destroys) and the player's
+// runs frames (Start, 2D triggers, Update, coroutines, Invoke timers, destroys) and the player's
 // input. Not Unity API.
 using System;
 using System.Collections.Generic;
@@ -63,12 +63,14 @@ namespace UnityEngine
             Time.frameCount++;
             var bs = behaviours.ToArray();
             foreach (var b in bs) if (b.live && !b.started) { b.started = true; Send(b, "Start"); }
+            // The physics step comes before Update, as in Unity: what spawned last frame is tested
+            // where it spawned.
+            Physics2D.Triggers();
             foreach (var b in bs) if (b.live && b.started) Send(b, "Update");
             foreach (var c in coroutines.ToArray()) if (!c.done && c.frame != Time.frameCount && c.Ready()) c.Step();
             coroutines.RemoveAll(c => c.done);
             foreach (var t in timers.OrderBy(t => t.at).ToArray())
                 if (Time.time >= t.at && timers.Remove(t)) Send(t.b, t.m);
-            Physics2D.Triggers();
             if (Updated != null)
                 foreach (Action a in Updated.GetInvocationList())
                     try { a(); }

@@ -192,14 +192,22 @@ namespace UnityEngine
         public static implicit operator bool(RaycastHit2D hit) => hit.collider;
     }
 
-    /// <summary>Shapes ignore rotation: a box is size/offset scaled by lossyScale, a circle its radius
-    /// scaled by the larger scale.</summary>
+    /// <summary>A box is size/offset scaled by lossyScale and turned by the object's own z rotation
+    /// (as the box around the turned one); a circle is its radius scaled by the larger scale.</summary>
     public class Collider2D : Behaviour
     {
         public Vector2 offset;
         internal Vector2 Center
         {
-            get { var s = transform.lossyScale; var p = transform.position; return new Vector2(p.x + offset.x * s.x, p.y + offset.y * s.y); }
+            get { var s = transform.lossyScale; var p = transform.position; return (Vector2)p + Turn(new Vector2(offset.x * s.x, offset.y * s.y), false); }
+        }
+        /// <summary>v turned by the z rotation; abs gives the half extents of the turned box.</summary>
+        internal Vector2 Turn(Vector2 v, bool abs)
+        {
+            var q = transform.rotation;
+            float a = 2 * MathF.Atan2(q.z, q.w), c = MathF.Cos(a), n = MathF.Sin(a);
+            if (abs) { c = Math.Abs(c); n = Math.Abs(n); return new Vector2(c * v.x + n * v.y, n * v.x + c * v.y); }
+            return new Vector2(c * v.x - n * v.y, n * v.x + c * v.y);
         }
         internal virtual Vector2 Half => default;
         internal virtual float Radius => -1;
@@ -208,7 +216,7 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
-        internal override Vector2 Half { get { var s = transform.lossyScale; return new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2); } }
+        internal override Vector2 Half { get { var s = transform.lossyScale; return Turn(new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2), true); } }
     }
     public class CircleCollider2D : Collider2D
     {

@@ -523,7 +523,7 @@ public class Scene
     {
         GameObject ship = Go("Player", root, 0, -4);
         ship.tag = "Player";
-        Add<BoxCollider2D>(ship).size = new Vector2(0.8f, 0.8f);
+        Add<BoxCollider2D>(ship).size = new Vector2(0.5f, 0.5f);
         PlayerController player = Add<PlayerController>(ship);
 
         Player1 p1 = Ship<Player1>(ship, "Player1", new Color(0.3f, 0.8f, 1));
@@ -649,7 +649,7 @@ public class Scene
     BulletManager Gun(GameObject root, string name)
     {
         BulletManager gun = Add<BulletManager>(Go(name, root));
-        gun._bullet = BulletPrefab(name, typeof(Bullet), false, 5);
+        gun._bullet = BulletPrefab(name, typeof(Bullet), false, 3);
         return gun;
     }
 
@@ -690,7 +690,7 @@ public class Scene
             }
             else if (typeof(Bullet).IsAssignableFrom(f.FieldType))
             {
-                f.SetValue(enemy, BulletPrefab(f.FieldType == typeof(Bullet) ? "BulletEnemy" : f.FieldType.Name, f.FieldType, false, 5));
+                f.SetValue(enemy, BulletPrefab(f.FieldType == typeof(Bullet) ? "BulletEnemy" : f.FieldType.Name, f.FieldType, false, 3));
             }
         }
         enemy.skeletonAnimation = Skeleton(go, "enemy" + n, new SkeletonDataAsset.AnimationEvents

@@ -74,10 +74,11 @@ public class JobTests : IDisposable
     }
 
     // Plays on until done() holds, a frame at a time: the ship goes to its target, by default the
-    // safe point nearest under the first enemy; a video revives it when it dies.
+    // safe point nearest under the first enemy, else under the boss's side, clear of its laser
+    // that fires down from its centre; a video revives it when it dies.
     static bool Play(Scene s, float seconds, Func<bool> done, Func<Vector3?> target = null)
     {
-        target = target ?? (() => Safe(Object.FindObjectOfType<Enemy>()?.transform.position.x ?? 0));
+        target = target ?? (() => Safe(Object.FindObjectOfType<Enemy>()?.transform.position.x ?? At(Object.FindObjectOfType<Boss>())?.x + 1 ?? 0));
         for (float t = 0; t < seconds; t += Engine.FrameTime)
         {
             if (done())
@@ -294,8 +295,9 @@ public class JobTests : IDisposable
         Enemy enemy = ice.enemy;
         Vector3 frozen = enemy.transform.position;
         s.Move(-3, -5);
-        // It stays where it is (unless killed meanwhile).
-        for (int i = 0; i < 20 && enemy.gameObject.activeSelf; i++, Engine.Frame())
+        // It stays where it is (unless killed meanwhile: the pool may hand it out again at once,
+        // animated).
+        for (int i = 0; i < 20 && !enemy.skeletonAnimation.enabled; i++, Engine.Frame())
             Assert.Equal(frozen, enemy.transform.position);
         // The bonus weapon stops after 15 s and the ship's own weapon fires again.
         Assert.True(Play(s, 20, () => !player.attackBulletBonus.attack && PlayerController._isAttack));
