@@ -155,12 +155,11 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Home screen's play buttons: the mode's int (ModeGame), then the level screen.
+    /// Home screen's play button: the level screen.
     /// </summary>
-    public void OnClickPlay(int mode)
+    public void OnClickPlay()
     {
         SoundManager.instance.PlayAudioButton();
-        _modeGame = (ModeGame)mode;
         ChangeScene(StateScene.SELECTLEVEL);
     }
 

@@ -1,5 +1,6 @@
 // The start: builds the game's one scene (Scene.cs), runs its frames and plays the player's actions
-// typed on standard input, one a line, until input ends. Usage: GameHost [Classic|ENDLESS|PvP]
+// typed on standard input, one a line, until input ends. Usage: GameHost [Classic|ENDLESS|PvP] [SEED]
+// (a seed makes the game's random choices repeat from run to run).
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -11,10 +12,16 @@ static class Program
     static int Main(string[] args)
     {
         ModeGame mode;
-        if (args.Length > 1 || !Enum.TryParse(args.Length == 0 ? "Classic" : args[0], true, out mode) || !Enum.IsDefined(mode))
+        int seed = 0;
+        if (args.Length > 2 || !Enum.TryParse(args.Length == 0 ? "Classic" : args[0], true, out mode) || !Enum.IsDefined(mode)
+            || args.Length == 2 && !int.TryParse(args[1], out seed))
         {
-            Console.Error.WriteLine("usage: GameHost [Classic|ENDLESS|PvP]");
+            Console.Error.WriteLine("usage: GameHost [Classic|ENDLESS|PvP] [SEED]");
             return 2;
+        }
+        if (args.Length == 2)
+        {
+            UnityEngine.Random.InitState(seed);
         }
         Scene scene = Scene.Build(mode);
         bool echo = Console.IsInputRedirected;
