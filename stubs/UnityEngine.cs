@@ -146,8 +146,6 @@ namespace UnityEngine
             get { var s = localScale; for (var p = _parent; p != null; p = p._parent) s = Vector3.Scale(s, p.localScale); return s; }
         }
         public Transform parent { get => _parent; set => SetParent(value); }
-        public int childCount => kids.Count;
-        public Transform GetChild(int index) => kids[index];
         public void SetPositionAndRotation(Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
         public void SetParent(Transform p, bool worldPositionStays = true)
         {

@@ -14,7 +14,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
         public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
     }
@@ -37,7 +36,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { D[key] = value.ToString(CultureInfo.InvariantCulture); Save(); }
         public static string GetString(string key, string defaultValue = "") => D.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetString(string key, string value) { D[key] = value; Save(); }
-        public static bool HasKey(string key) => D.ContainsKey(key);
         public static void DeleteAll() { D.Clear(); Save(); }
         public static void Save() => File.WriteAllText(Engine.PlayerPrefsFile, JsonSerializer.Serialize(D));
     }
