@@ -52,16 +52,12 @@ public class Bullet : MonoBehaviour
         Init(pos, index);
     }
 
-    /// <summary>
-    /// Higher weapon levels fire bigger bullets.
-    /// </summary>
     public void InitBulletPlayer(InfoSpawBulletPlayer info, Vector3 pos, int level)
     {
         Fire(pos + info.Pos);
         direction = Turn(Vector3.up, info.Angle);
         _damage = info.Damage;
         SpriteRender.sprite = info.Sprite;
-        transform.localScale = Vector3.one * (1f + 0.1f * level);
     }
 
     protected void Fire(Vector3 pos)

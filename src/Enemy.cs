@@ -193,6 +193,7 @@ public class Enemy : MonoBehaviour
             isAlive = false;
             LoadMap.countEnemies--;
         }
+        CancelInvoke();
         transform.DOKill();
         gameObject.SetActive(false);
     }

@@ -50,5 +50,5 @@ public enum TypeAttackPet
 
 public enum TypeBoss
 {
-    Boss1, Boss2, Boss3, Boss4, Boss5, Boss6
+    Boss1
 }

@@ -74,6 +74,6 @@ public static class Extensions
             length += Vector3.Distance(points[i - 1], points[i]);
         }
         transform.position = points[0];
-        return transform.DOPath(points, length / speed).SetLoops(loops, LoopType.Restart);
+        return transform.DOPath(points, length / speed).SetEase(Ease.Linear).SetLoops(loops, LoopType.Restart);
     }
 }

@@ -154,15 +154,6 @@ public class GameManager : MonoBehaviour
         PlayerController.instance.Init();
     }
 
-    /// <summary>
-    /// Home screen's play button: the level screen.
-    /// </summary>
-    public void OnClickPlay()
-    {
-        SoundManager.instance.PlayAudioButton();
-        ChangeScene(StateScene.SELECTLEVEL);
-    }
-
     public void OnClickFight()
     {
         SoundManager.instance.PlayAudioButton();

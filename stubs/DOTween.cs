@@ -1,7 +1,7 @@
 // Small working replacement for DOTween: tweens of a transform's position (straight or along a
 // path), its scale, a Graphic's color and any float/Rect value, with delay, loops (Restart, Yoyo),
-// unscaled update and callbacks. Eases are all linear. Tweens advance once a frame on
-// Engine.Updated and read their start values when they start (after the delay); Engine.Resetting
+// unscaled update and callbacks; eases are DOTween's default (OutQuad) or Linear. Tweens advance
+// once a frame on Engine.Updated and read their start values when they start (after the delay); Engine.Resetting
 // drops them all. As in DOTween's safe mode, a tween whose target object was destroyed is killed.
 using System;
 using System.Collections.Generic;
@@ -19,7 +19,7 @@ namespace DG.Tweening
         internal float duration, delay, time;
         internal int loops = 1, done;
         internal LoopType loopType;
-        internal bool unscaled, paused, started, killed;
+        internal bool unscaled, paused, started, killed, linear;
         internal Action start, onPlay, onStepComplete, onComplete;
         internal Action<float> apply;
     }
@@ -117,7 +117,7 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween => t;
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.linear = ease == Ease.Linear; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
         public static T OnPlay<T>(this T t, Action action) where T : Tween { t.onPlay = action; return t; }
@@ -136,7 +136,11 @@ namespace DG.Tweening
         public static T Play<T>(this T t) where T : Tween { if (t != null) t.paused = false; return t; }
         public static int Loops(this Tween t) => t == null ? 0 : t.loops;
 
-        static float At(Tween t, float f) => t.loopType == LoopType.Yoyo && t.done % 2 == 1 ? 1 - f : f;
+        static float At(Tween t, float f)
+        {
+            f = t.loopType == LoopType.Yoyo && t.done % 2 == 1 ? 1 - f : f;
+            return t.linear ? f : f * (2 - f);
+        }
 
         static void Update()
         {

@@ -25,10 +25,7 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Object x ? this == x : o == null && !Alive(this);
         public override int GetHashCode() => id;
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, null, true, (position, rotation));
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, true, (position, rotation));
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original);
         public static void Destroy(Object obj, float t = 0f) { if (obj) Engine.destroys.Add((obj, t > 0 ? Time.time + t : float.MinValue)); }
         public static void DontDestroyOnLoad(Object target) { }
         public static T FindObjectOfType<T>() where T : Object
@@ -52,7 +49,6 @@ namespace UnityEngine
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (_t._parent == null || _t._parent.go.activeInHierarchy);
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components) : this(name, true)
         {
             Attach(components.FirstOrDefault(typeof(Transform).IsAssignableFrom) ?? typeof(Transform));
@@ -85,7 +81,6 @@ namespace UnityEngine
         }
         public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
         public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var l = new List<T>();
@@ -109,7 +104,6 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
     }
 
@@ -341,7 +335,7 @@ namespace UnityEngine
             foreach (var f in Fields(from.GetType())) f.SetValue(to, Copy(f.GetValue(from), map));
         }
 
-        internal static Object Instantiate(Object orig, Transform parent, bool placed, (Vector3 p, Quaternion r)? at)
+        internal static Object Instantiate(Object orig)
         {
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var root = orig as GameObject ?? (orig as Component)?.go;
@@ -369,8 +363,6 @@ namespace UnityEngine
             }
             var nr = (GameObject)map[root];
             nr.name = root.name + "(Clone)";
-            if (at != null) nr._t.SetPositionAndRotation(at.Value.p, at.Value.r);
-            if (parent != null) { nr._t.SetParent(parent); if (!placed) nr._t.localPosition = root._t.localPosition; }
             Engine.SyncTree(nr._t);
             return map[orig];
         }

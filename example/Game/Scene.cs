@@ -316,7 +316,7 @@ public class Scene
         SceneGame homeScreen = Add<SceneGame>(home);
         homeScreen._state = StateScene.HOME;
         Label("TxtTitle", home, "SPACE SHOOTER");
-        Btn("BtnPlay", home, "button_play", game.OnClickPlay);
+        Btn("BtnPlay", home, "button_play", game.OnClickLevel);
 
         GamePlayManager play = LoadPlay(Root("GamePlay"));
         SelectLevelManager select = LoadSelectLevel(Root("SelectLevel"));
