@@ -32,7 +32,7 @@ namespace Spine
 
     public class AnimationState
     {
-        TrackEntry current;
+        internal TrackEntry current;
         public event TrackEntryDelegate Complete;
         public event TrackEntryEventDelegate Event;
 
@@ -73,6 +73,7 @@ namespace Spine.Unity
         public SkeletonDataAsset skeletonDataAsset;
         [NonSerialized] Spine.AnimationState state;
         public Spine.AnimationState AnimationState => state ??= new Spine.AnimationState();
+        public string AnimationName => state?.current?.AnimationName;
 
         void Update() => AnimationState.Update(Time.deltaTime, skeletonDataAsset);
     }

@@ -35,6 +35,8 @@ namespace UnityEngine
                     foreach (var c in g.comps) if (c is T t) return t;
             return null;
         }
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<T>()).ToArray();
     }
 
     public sealed class GameObject : Object

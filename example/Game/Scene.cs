@@ -68,6 +68,8 @@ public class Scene
     /// <summary>
     /// Clicks the active button of that name (a path "Parent/Name" also works). The click lands
     /// in the next frame, after the Start of what the last one showed, as Unity's input does.
+    /// An open panel of the play screen (pause, complete, revive, defeat, unlock) covers the
+    /// play screen's other buttons.
     /// </summary>
     public bool Click(string name)
     {
@@ -82,6 +84,13 @@ public class Scene
         if (!button.interactable || image && !image.raycastTarget)
         {
             Console.WriteLine(name + " is not interactable");
+            return false;
+        }
+        Transform play = Find("GamePlay").transform;
+        PanelUI[] open = play.GetComponentsInChildren<PanelUI>().Where(p => p._state != StateGamePlay.NONE).ToArray();
+        if (open.Length > 0 && Under(button.transform, play) && !open.Any(p => Under(button.transform, p.transform)))
+        {
+            Console.WriteLine(name + " is covered by " + open[0].name);
             return false;
         }
         button.onClick.Invoke();
@@ -107,7 +116,8 @@ public class Scene
     }
 
     /// <summary>
-    /// Runs a [ContextMenu] item on a component of the object, as the editor does.
+    /// Runs a [ContextMenu] item on a component of the object, as the editor does, then prints
+    /// that component's fields of simple types as the Inspector shows them.
     /// </summary>
     public bool Menu(string path, string item)
     {
@@ -117,6 +127,10 @@ public class Scene
                 if (method.GetCustomAttribute<ContextMenu>()?.menuItem == item)
                 {
                     method.Invoke(m, null);
+                    Console.WriteLine(go.name + ": " + string.Join(", ", m.GetType().GetFields(FIELDS)
+                        .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(HideInInspector))
+                            && (f.FieldType.IsPrimitive || f.FieldType == typeof(string)))
+                        .Select(f => FormattableString.Invariant($"{f.Name} {f.GetValue(m)}"))));
                     return true;
                 }
         Console.WriteLine("no menu item \"" + item + "\" on " + path);
@@ -124,7 +138,9 @@ public class Scene
     }
 
     /// <summary>
-    /// One line per active object that shows something: its Text, Image sprite and Button.
+    /// One line per active object that shows something: its Text, Image sprite and Button. Then
+    /// one per object drawn on the field (a sprite, a skeleton, a line) with its sprite or current
+    /// animation and its position, and one for the music and the effects playing now.
     /// </summary>
     public string Show()
     {
@@ -145,7 +161,30 @@ public class Scene
                 if (parts.Count > 0)
                     sb.AppendLine(t.name + ": " + string.Join(", ", parts));
             }
+        foreach (Component c in UnityEngine.Object.FindObjectsOfType<Component>()
+            .Where(c => c is SpriteRenderer || c is SkeletonAnimation || c is LineRenderer)
+            .OrderBy(c => Label(c.transform)).ThenByDescending(c => c.transform.position.y).ThenBy(c => c.transform.position.x))
+        {
+            Sprite sprite = (c as SpriteRenderer)?.sprite;
+            string art = sprite ? sprite.name : (c as SkeletonAnimation)?.AnimationName;
+            Vector3 p = c.transform.position;
+            sb.AppendLine(Label(c.transform) + (art != null ? " " + art : string.Empty) + FormattableString.Invariant($" ({p.x:0.0}, {p.y:0.0})"));
+        }
+        AudioSource music = (AudioSource)typeof(SoundManager).GetField("SoundBG", FIELDS).GetValue(SoundManager.instance);
+        IEnumerable<AudioSource> effects = UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a != music && a.isPlaying);
+        sb.AppendLine("Sound: music " + Audio(music) + "; effects " + (effects.Any() ? string.Join(", ", effects.Select(Audio).Distinct()) : "none"));
         return sb.ToString();
+    }
+
+    // An object on the field by its name, and its parent's where it is a part of one.
+    string Label(Transform t)
+    {
+        return t.parent && !roots.Contains(t.parent.gameObject) ? t.parent.name + "/" + t.name : t.name;
+    }
+
+    static string Audio(AudioSource source)
+    {
+        return source && source.clip ? source.clip.name + (source.mute ? " (muted)" : string.Empty) : "none";
     }
 
     static string Tint(Color c)
@@ -156,6 +195,14 @@ public class Scene
     IEnumerable<Button> Buttons()
     {
         return roots.SelectMany(r => r.GetComponentsInChildren<Button>()).Where(b => b.enabled);
+    }
+
+    static bool Under(Transform t, Transform parent)
+    {
+        for (; t; t = t.parent)
+            if (t == parent)
+                return true;
+        return false;
     }
 
     static bool Matches(Transform t, string[] names)
@@ -636,6 +683,7 @@ public class Scene
         strike.tag = "EnemyAttack";
         strike.layer = LAYER_ENEMY_SHOT;
         manager.prefabEnemy1Attack = Add<Enemy1Attack>(strike);
+        Add<SpriteRenderer>(strike).sprite = Art("enemy1_attack");
         manager.prefabEnemy1Attack.circleCollider2D = Add<CircleCollider2D>(strike);
         manager.prefabEnemy1Attack.minSize = 1;
         manager.prefabEnemy1Attack.maxSize = 1.5f;
@@ -706,6 +754,7 @@ public class Scene
         GameObject go = Prefab(name);
         go.layer = LAYER_ENEMY;
         Add<BoxCollider2D>(go).size = new Vector2(2.5f, 1.5f);
+        Add<SpriteRenderer>(go).sprite = Art(name.ToLowerInvariant());
         Boss boss = Add<Boss>(go);
         boss.trnCenter = Go("Center", go).transform;
         GameObject laserGo = Go("Laser", go, 0, -0.8f, false);
