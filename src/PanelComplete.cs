@@ -55,7 +55,7 @@ public class PanelComplete : PanelUI
             {
                 StartCoroutine(CountValue(coin, coin * 2, txtCoin, TEXT_COIN));
                 coin = GamePlayManager.Instance._Coin;
-                GamePlayManager.Instance.AddCoin(coin);
+                GameManager.AddCoin(coin);
             }
         });
     }

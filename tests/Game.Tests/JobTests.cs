@@ -359,7 +359,7 @@ public class JobTests : IDisposable
         int prize = int.Parse(Text(s, "TxtValue").Substring(2));
         Assert.Equal(bank + prize, GameManager.rootData.Info.coin);
         s.Click("BtnDoubleReward");
-        Assert.Equal(coin * 2, GamePlayManager.Instance._Coin);
+        Assert.Equal(bank + prize + coin, GameManager.rootData.Info.coin);
         s.Click("BtnContinue");
         Engine.Run(1);
         Assert.True(Shown(s, "SelectLevel") && s.Get<Button>("Level2").interactable);
