@@ -28,6 +28,7 @@ public class Pet : MonoBehaviour
             poolBulletPet.Spawn().Init(_typePet, _trnGun.position);
            
         });
+        GameManager.hideObject += _ => Hide();
     }
     public void Init(){
         _isEnable = true;
