@@ -23,7 +23,7 @@ namespace UnityEngine
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Timer> timers = new List<Timer>();
-        internal static readonly List<(Object o, float at)> destroys = new List<(Object, float)>();
+        internal static readonly List<Object> destroys = new List<Object>();
         static double time, unscaledTime;
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
@@ -75,8 +75,8 @@ namespace UnityEngine
                 foreach (Action a in Updated.GetInvocationList())
                     try { a(); }
                     catch (Exception e) { Debug.LogException(e); }
-            foreach (var d in destroys.ToArray())
-                if (d.at <= Time.time && destroys.Remove(d)) DestroyNow(d.o);
+            foreach (var o in destroys.ToArray())
+                if (destroys.Remove(o)) DestroyNow(o);
         }
 
         public static void Run(float seconds)

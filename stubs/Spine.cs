@@ -24,8 +24,8 @@ namespace Spine
 
     public class TrackEntry
     {
-        public string AnimationName { get; internal set; }
-        public bool Loop { get; internal set; }
+        internal string animationName;
+        internal bool loop;
         internal float time;
         internal bool ended;
     }
@@ -37,14 +37,14 @@ namespace Spine
         public event TrackEntryEventDelegate Event;
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) =>
-            current = new TrackEntry { AnimationName = animationName, Loop = loop };
+            current = new TrackEntry { animationName = animationName, loop = loop };
 
         internal void Update(float dt, Unity.SkeletonDataAsset data)
         {
             var e = current;
             if (e == null || e.ended) return;
             float duration = data != null && data.duration > 0 ? data.duration : 1f, half = duration / 2;
-            string[] names = data?.events?.Find(a => a.animation == e.AnimationName)?.names;
+            string[] names = data?.events?.Find(a => a.animation == e.animationName)?.names;
             float from = e.time;
             e.time += dt;
             while (true)
@@ -58,7 +58,7 @@ namespace Spine
                 if (e.time < duration) return;
                 Complete?.Invoke(e);
                 if (current != e) return;
-                if (!e.Loop) { e.ended = true; return; }
+                if (!e.loop) { e.ended = true; return; }
                 e.time -= duration;
                 from = 0;
             }

@@ -26,7 +26,7 @@ namespace UnityEngine
         public override int GetHashCode() => id;
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original);
-        public static void Destroy(Object obj, float t = 0f) { if (obj) Engine.destroys.Add((obj, t > 0 ? Time.time + t : float.MinValue)); }
+        public static void Destroy(Object obj) { if (obj) Engine.destroys.Add(obj); }
         public static void DontDestroyOnLoad(Object target) { }
         public static T FindObjectOfType<T>() where T : Object
         {
@@ -101,7 +101,7 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go._t;
         public override string name { get => go.name; set => go.name = value; }
-        public string tag { get => go.tag; set => go.tag = value; }
+        public string tag => go.tag;
         public T GetComponent<T>() => go.GetComponent<T>();
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
@@ -139,15 +139,13 @@ namespace UnityEngine
         {
             get { var s = localScale; for (var p = _parent; p != null; p = p._parent) s = Vector3.Scale(s, p.localScale); return s; }
         }
-        public Transform parent { get => _parent; set => SetParent(value); }
+        public Transform parent => _parent;
         public void SetPositionAndRotation(Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
-        public void SetParent(Transform p, bool worldPositionStays = true)
+        public void SetParent(Transform p)
         {
-            var local = localPosition;
             _parent?.kids.Remove(this);
             _parent = p;
             p?.kids.Add(this);
-            if (!worldPositionStays) localPosition = local;
             Engine.SyncTree(this);
         }
     }
@@ -338,14 +336,7 @@ namespace UnityEngine
         internal static Object Instantiate(Object orig)
         {
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-            var root = orig as GameObject ?? (orig as Component)?.go;
-            if (root == null)
-            {
-                var a = (Object)Activator.CreateInstance(orig.GetType(), true);
-                CopyFields(orig, a, map);
-                a.name = orig.name + "(Clone)";
-                return a;
-            }
+            var root = orig as GameObject ?? ((Component)orig).go;
             var gos = root.GetComponentsInChildren<Transform>(true).Select(t => t.go).ToList();
             foreach (var g in gos)
             {

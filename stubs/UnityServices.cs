@@ -105,7 +105,7 @@ namespace UnityEngine
         public AndroidJavaClass(string className) : base(className) { }
     }
 
-    public class Animator : Behaviour
+    public static class Animator
     {
         public static int StringToHash(string name)
         {

@@ -352,8 +352,7 @@ public class Scene
         mapLevel.idMap = 1;
         mapLevel.start = 1;
         int count = 0;
-        DataMap data;
-        while (data = Resources.Load<DataMap>("Maps/Map" + (count + 1)))
+        while (Resources.Load<DataMap>("Maps/Map" + (count + 1)))
         {
             count++;
             GameObject go = Go("Level" + count, mapLevel.gameObject, 0, 1.5f * (count - 1));
@@ -362,7 +361,6 @@ public class Scene
             ButtonLevel button = Add<ButtonLevel>(go);
             button._idMap = mapLevel.idMap;
             button._idLevel = count;
-            button._isBoss = data.Waves.Exists(w => w.IsBoss);
             Set(button, "imgButton", image);
             Set(button, "btn", Add<Button>(go));
             Set(button, "txtLevel", Label("TxtLevel", go, count.ToString()));
