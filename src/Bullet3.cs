@@ -13,7 +13,12 @@ public class Bullet3 : Bullet
     {
         turn.Kill();
         float[] angles = info.Quaternions;
-        InitBulletPlayer(new InfoSpawBulletPlayer { Pos = info.Pos, Angle = angles[0], Damage = info.Damage, Sprite = info.Sprite }, pos, 0);
+        InfoSpawBulletPlayer bullet = new InfoSpawBulletPlayer();
+        bullet.Pos = info.Pos;
+        bullet.Angle = angles[0];
+        bullet.Damage = info.Damage;
+        bullet.Sprite = info.Sprite;
+        InitBulletPlayer(bullet, pos, 0);
         if (info.TypeBullet3 == Player3.TypeBullet3.Type2)
             turn = DOTween.To(a => direction = Turn(Vector3.up, a), angles[0], angles[1], 0.5f);
     }

@@ -70,10 +70,11 @@ public class GameManager : MonoBehaviour
         // Modes other than Classic play every shipped map in turn: Maps/Map1, Map2 ... up to the
         // first one missing.
         List<DataMap> maps = new List<DataMap>();
-        DataMap map;
-        while (map = Resources.Load<DataMap>("Maps/Map" + (maps.Count + 1)))
+        DataMap map = Resources.Load<DataMap>("Maps/Map1");
+        while (map)
         {
             maps.Add(map);
+            map = Resources.Load<DataMap>("Maps/Map" + (maps.Count + 1));
         }
         dataMaps = maps.ToArray();
     }

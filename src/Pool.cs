@@ -7,8 +7,8 @@ using UnityEngine;
 /// </summary>
 public class Pool<T> where T : Component
 {
-    readonly T _prefab;
-    readonly List<T> _items = new List<T>();
+    T _prefab;
+    List<T> _items = new List<T>();
 
     public Pool(T prefab)
     {
@@ -33,11 +33,12 @@ public class Pool<T> where T : Component
 
 public class PoolEnemy
 {
-    readonly Dictionary<Enemy, Pool<Enemy>> _pools = new Dictionary<Enemy, Pool<Enemy>>();
+    Dictionary<Enemy, Pool<Enemy>> _pools = new Dictionary<Enemy, Pool<Enemy>>();
 
     public Enemy Spawn(Enemy prefab)
     {
-        if (!_pools.TryGetValue(prefab, out Pool<Enemy> pool))
+        Pool<Enemy> pool;
+        if (!_pools.TryGetValue(prefab, out pool))
         {
             pool = new Pool<Enemy>(prefab);
             _pools.Add(prefab, pool);

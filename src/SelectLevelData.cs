@@ -36,7 +36,9 @@ namespace SelectLevel
             Level level = levels.Find(x => x.idLevel == idLevel);
             if (level == null)
             {
-                level = new Level { idLevel = idLevel, Enable = idLevel == 1 };
+                level = new Level();
+                level.idLevel = idLevel;
+                level.Enable = idLevel == 1;
                 levels.Add(level);
             }
             return level;
