@@ -73,7 +73,7 @@ namespace Spine.Unity
         public SkeletonDataAsset skeletonDataAsset;
         [NonSerialized] Spine.AnimationState state;
         public Spine.AnimationState AnimationState => state ??= new Spine.AnimationState();
-        public string AnimationName => state?.current?.AnimationName;
+        public string AnimationName => state?.current?.animationName;
 
         void Update() => AnimationState.Update(Time.deltaTime, skeletonDataAsset);
     }
