@@ -236,14 +236,19 @@ public class JobTests : IDisposable
         Scene s = Fight(ModeGame.ENDLESS);
         Assert.False(s.Get<Text>("Hud/TxtLevel").enabled);
         string maps = "";
-        Assert.True(Play(s, 400, () =>
+        // Each of the game's enemy classes comes on the field (in a wave or as another's foe).
+        var unmet = typeof(Enemy).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(Enemy))).ToList();
+        var find = typeof(Object).GetMethod("FindObjectOfType");
+        Assert.True(Play(s, 600, () =>
         {
             string name = GamePlayManager.Instance.loadMap._dataMap.name;
             if (!maps.EndsWith(name))
                 maps += name;
+            unmet.RemoveAll(t => find.MakeGenericMethod(t).Invoke(null, null) != null);
             return Shown(s, "PanelComplete");
         }));
         Assert.Equal("Map1Map2Map3", maps);
+        Assert.Empty(unmet);
         Assert.False(Shown(s, "PvP"));
 
         s = Fight(ModeGame.PvP);
