@@ -98,9 +98,9 @@ public class PanelComplete : PanelUI
         {
             value += delta;
             yield return new WaitForSecondsRealtime(0.1f);
-            txt.text = string.Format(format, (int)value);
             // Clamps so the last step lands exactly on max and the loop ends.
             value = Mathf.Min(value, max);
+            txt.text = string.Format(format, (int)value);
         }
     }
 
