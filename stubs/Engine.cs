@@ -139,21 +139,12 @@ namespace UnityEngine
 
         static void DestroyNow(Object o)
         {
-            if (!o) return;
-            if (o is GameObject g)
-            {
-                var all = g.GetComponentsInChildren<Transform>(true);
-                foreach (var t in all) foreach (var c in t.go.comps.ToArray()) Kill(c);
-                foreach (var t in all) { t.go.destroyed = true; objects.Remove(t.go); }
-                g.transform._parent?.kids.Remove(g.transform);
-            }
-            else if (o is Component c)
-            {
-                if (c is Transform) return;
-                Kill(c);
-                c.go.comps.Remove(c);
-            }
-            else o.destroyed = true;
+            // Only game objects are destroyed (API.cs's Destroy(gameObject), a world reset).
+            if (!(o is GameObject g) || !g) return;
+            var all = g.GetComponentsInChildren<Transform>(true);
+            foreach (var t in all) foreach (var c in t.go.comps.ToArray()) Kill(c);
+            foreach (var t in all) { t.go.destroyed = true; objects.Remove(t.go); }
+            g.transform._parent?.kids.Remove(g.transform);
         }
 
         static void Kill(Component c)

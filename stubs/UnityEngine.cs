@@ -338,7 +338,7 @@ namespace UnityEngine
         internal static Object Instantiate(Object orig)
         {
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-            var root = orig as GameObject ?? ((Component)orig).go;
+            var root = ((Component)orig).go;
             var gos = root.GetComponentsInChildren<Transform>(true).Select(t => t.go).ToList();
             foreach (var g in gos)
             {

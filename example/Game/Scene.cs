@@ -163,12 +163,12 @@ public class Scene
             }
         foreach (Component c in UnityEngine.Object.FindObjectsOfType<Component>()
             .Where(c => c is SpriteRenderer || c is SkeletonAnimation || c is LineRenderer)
-            .OrderBy(c => Label(c.transform)).ThenByDescending(c => c.transform.position.y).ThenBy(c => c.transform.position.x))
+            .OrderBy(c => FieldName(c.transform)).ThenByDescending(c => c.transform.position.y).ThenBy(c => c.transform.position.x))
         {
             Sprite sprite = (c as SpriteRenderer)?.sprite;
             string art = sprite ? sprite.name : (c as SkeletonAnimation)?.AnimationName;
             Vector3 p = c.transform.position;
-            sb.AppendLine(Label(c.transform) + (art != null ? " " + art : string.Empty) + FormattableString.Invariant($" ({p.x:0.0}, {p.y:0.0})"));
+            sb.AppendLine(FieldName(c.transform) + (art != null ? " " + art : string.Empty) + FormattableString.Invariant($" ({p.x:0.0}, {p.y:0.0})"));
         }
         AudioSource music = (AudioSource)typeof(SoundManager).GetField("SoundBG", FIELDS).GetValue(SoundManager.instance);
         IEnumerable<AudioSource> effects = UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a != music && a.isPlaying);
@@ -177,7 +177,7 @@ public class Scene
     }
 
     // An object on the field by its name, and its parent's where it is a part of one.
-    string Label(Transform t)
+    string FieldName(Transform t)
     {
         return t.parent && !roots.Contains(t.parent.gameObject) ? t.parent.name + "/" + t.name : t.name;
     }
