@@ -75,8 +75,9 @@ namespace UnityEngine
                 foreach (Action a in Updated.GetInvocationList())
                     try { a(); }
                     catch (Exception e) { Debug.LogException(e); }
-            foreach (var o in destroys.ToArray())
-                if (destroys.Remove(o)) DestroyNow(o);
+            var gone = destroys.ToArray();
+            destroys.Clear();
+            foreach (var o in gone) DestroyNow(o);
         }
 
         public static void Run(float seconds)

@@ -238,13 +238,13 @@ public class JobTests : IDisposable
         string maps = "";
         // Each of the game's enemy classes comes on the field (in a wave or as another's foe).
         var unmet = typeof(Enemy).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(Enemy))).ToList();
-        var find = typeof(Object).GetMethod("FindObjectOfType");
         Assert.True(Play(s, 600, () =>
         {
             string name = GamePlayManager.Instance.loadMap._dataMap.name;
             if (!maps.EndsWith(name))
                 maps += name;
-            unmet.RemoveAll(t => find.MakeGenericMethod(t).Invoke(null, null) != null);
+            foreach (Enemy enemy in Object.FindObjectsOfType<Enemy>())
+                unmet.Remove(enemy.GetType());
             return Shown(s, "PanelComplete");
         }));
         Assert.Equal("Map1Map2Map3", maps);
