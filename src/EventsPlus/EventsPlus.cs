@@ -15,7 +15,7 @@ namespace EventsPlus
 		
 		protected HashSet<int> _tagHashes = null;
 		
-		protected HashSet<IPublisher> _publishers = null;
+		protected Dictionary<IPublisher, ISubscription> _publishers = null;
 		
 		public RequestBase (ISubscriber tSubscriber)
 		{
@@ -123,6 +123,14 @@ namespace EventsPlus
 		public virtual bool removeTag (int tTag)
 		{
 			if (_tagHashes != null && _tagHashes.Remove (tTag)) {
+				List<IPublisher> lPublishers = null;
+				
+				if (Manager.GetPublishers (tTag, out lPublishers) && lPublishers != null) {
+					for (int i = lPublishers.Count - 1; i >= 0; --i) {
+						removePublisher (lPublishers [i]);
+					}
+				}
+				
 				if (_tagHashes.Count == 0) {
 					_tagHashes = null;
 					Manager.onPublisherSet -= onPublisherSet;
@@ -137,9 +145,9 @@ namespace EventsPlus
 		public virtual void clearPublishers ()
 		{
 			if (_publishers != null) {
-				// Iterates a copy because removePublisher mutates the set and sets _publishers to
-				// null once it empties.
-				var lPublishers = new List<IPublisher> (_publishers);
+				// Iterates a copy because removePublisher mutates the dictionary and sets _publishers
+				// to null once it empties.
+				var lPublishers = new List<IPublisher> (_publishers.Keys);
 				
 				for (int i = lPublishers.Count - 1; i >= 0; --i) {
 					removePublisher (lPublishers [i]);
@@ -161,13 +169,15 @@ namespace EventsPlus
 		{
 			if (validatePublisher (tPublisher)) {
 				if (_publishers == null) {
-					_publishers = new HashSet<IPublisher> ();
+					_publishers = new Dictionary<IPublisher, ISubscription> ();
 				}
 				
-				// The set add keeps a publisher that is both found at tag time and announced by
-				// Manager from getting a second subscription.
-				if (_publishers.Add (tPublisher)) {
-					tPublisher.addSubscription (createSubscription (tPublisher), false);
+				// The key check keeps a publisher that is both found at tag time and announced by
+				// Manager from getting a second subscription; the subscription is kept so
+				// removePublisher can take it back out of the publisher.
+				if (!_publishers.ContainsKey (tPublisher)) {
+					_publishers.Add (tPublisher, createSubscription (tPublisher));
+					tPublisher.addSubscription (_publishers [tPublisher], false);
 					
 					return true;
 				}
@@ -178,7 +188,10 @@ namespace EventsPlus
 		
 		public virtual bool removePublisher (IPublisher tPublisher)
 		{
-			if (tPublisher != null && _publishers != null && _publishers.Remove (tPublisher)) {
+			ISubscription lSubscription = null;
+			
+			if (tPublisher != null && _publishers != null && _publishers.TryGetValue (tPublisher, out lSubscription) && _publishers.Remove (tPublisher)) {
+				tPublisher.removeSubscription (lSubscription);
 				
 				if (_publishers.Count == 0) {
 					_publishers = null;

@@ -37,6 +37,8 @@ namespace EventsPlus
 		int tagHash { get; }
 		
 		bool addSubscription (ISubscription tSubscription, bool tIsPreValidated);
+		
+		bool removeSubscription (ISubscription tSubscription);
 	}
 	
 	public interface IPublisherOut<A> : IPublisher

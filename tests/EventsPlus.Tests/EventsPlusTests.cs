@@ -114,6 +114,22 @@ public class EventsPlusTests
 	}
 	
 	[Fact]
+	public void RequestWithItsTagRemovedLeavesAttachedPublisher ()
+	{
+		var lShip = NewShip ();
+		var lPublisher = new PublisherBase<RawSubscription, int> ("dropped");
+		var lSubscriber = new Subscriber ();
+		var lRequest = new BoundRequest (lShip, "field:score", "dropped").createRequest (lSubscriber);
+		lSubscriber.addRequest (lRequest);
+		
+		lPublisher.publish (4);
+		Assert.True (lRequest.removeTag (Animator.StringToHash ("dropped")));
+		lPublisher.publish (9);
+		
+		Assert.Equal (4, lShip.score);
+	}
+	
+	[Fact]
 	public void PublisherWithItsTagRemovedNoLongerReaches ()
 	{
 		var lShip = NewShip ();
