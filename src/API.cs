@@ -109,7 +109,13 @@ public class API : MonoBehaviour
                 IsFirebaseInitCompleted = true;
                 IsFirebaseInitSuccess = false;
             }
-        });
+        }).ContinueWith(task =>
+        {
+            // A faulted check or default setup is logged and still completes the init, so
+            // InitAPI runs on the Inspector settings.
+            Debug.LogException(task.Exception);
+            IsFirebaseInitCompleted = true;
+        }, TaskContinuationOptions.OnlyOnFaulted);
     }
 
     private void OnFirebaseInitCompleted()
@@ -200,6 +206,11 @@ public class API : MonoBehaviour
         // Strips carriage returns, for example from CRLF line endings in the stored JSON; a null
         // value becomes empty.
         value = value.CorrectString();
+        // Without defaults (Firebase init failed) the platform's Inspector settings are used.
+        if (value == string.Empty)
+        {
+            value = JsonUtility.ToJson(IsIOS() ? IosApiInfor : AndroidApiInfor);
+        }
         ApiDebug(String.Format("FirebaseRemote - key {0}\n{1}", key, value));
         ApiInfor = JsonUtility.FromJson<ApiInfor>(value);
         InitAds();
@@ -456,12 +467,12 @@ public class API : MonoBehaviour
 
     public static bool IsAndroid()
     {
-        return Application.platform == RuntimePlatform.Android || true;
+        return Application.platform == RuntimePlatform.Android || !IsIOS();
     }
 
     public static bool IsIOS()
     {
-        return false;
+        return Application.platform == RuntimePlatform.IPhonePlayer;
     }
 
     /// <summary>

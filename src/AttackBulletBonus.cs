@@ -22,6 +22,8 @@ public class AttackBulletBonus : MonoBehaviour
     public TypeBonus typeBonus;
 
     float timeEnable;
+    IDisposable timer;
+    Action<int> hide;
 
 
     public SkeletonAnimation SkeAniWing;
@@ -35,25 +37,31 @@ public class AttackBulletBonus : MonoBehaviour
         Observable.Interval(TimeSpan.FromSeconds(0.1f)).Where(_ => attack && typeBonus == TypeBonus.Bullet1).Subscribe(x =>
         {
             SetBullet1();
-        });
+        }).AddTo(this);
         Observable.Interval(TimeSpan.FromSeconds(0.2f)).Where(_ => attack && typeBonus == TypeBonus.Bullet2).Subscribe(x =>
         {
             SetBullet2();
-        });
+        }).AddTo(this);
         Observable.Interval(TimeSpan.FromSeconds(0.06f)).Where(_ => attack && typeBonus == TypeBonus.Bullet3).Subscribe(x =>
         {
             SetBullet3();
-        });
+        }).AddTo(this);
         Observable.Interval(TimeSpan.FromSeconds(0.3f)).Where(_ => attack && typeBonus == TypeBonus.Bullet4).Subscribe(x =>
         {
             SetBullet4();
-        });
-        GameManager.hideObject += _ =>
+        }).AddTo(this);
+        hide = _ =>
         {
             attack = false;
             SkeAniWing.gameObject.SetActive(false);
         };
+        GameManager.hideObject += hide;
         SkeAniWing.gameObject.SetActive(false);
+    }
+
+    void OnDestroy()
+    {
+        GameManager.hideObject -= hide;
     }
 
     public void SetBullet1()
@@ -103,9 +111,11 @@ public class AttackBulletBonus : MonoBehaviour
         attack = true;
         SkeAniWing.gameObject.SetActive(true);
         // The normal weapon is stopped while the bonus runs and started again when the 15 second
-        // timer ends.
+        // timer ends; a bonus picked up meanwhile drops the earlier timer.
         PlayerController.instance.GetCharacter().Attack(false);
-        Observable.Timer(TimeSpan.FromSeconds(timeEnable)).Subscribe(_ =>
+        if (timer != null)
+            timer.Dispose();
+        timer = Observable.Timer(TimeSpan.FromSeconds(timeEnable)).Subscribe(_ =>
         {
             SkeAniWing.gameObject.SetActive(false);
             attack = false;

@@ -14,12 +14,20 @@ public class Boss : MonoBehaviour
     public int score = 5000;
     public float timeAttack = 3f;
 
+    System.Action<int> hide;
+
     void Awake()
     {
-        GameManager.hideObject += _ =>
+        hide = _ =>
         {
             Hide();
         };
+        GameManager.hideObject += hide;
+    }
+
+    void OnDestroy()
+    {
+        GameManager.hideObject -= hide;
     }
 
     public void Init(DataInfoBoss infoBoss)

@@ -30,12 +30,20 @@ public class Bullet : MonoBehaviour
 
     protected Vector3 direction;
 
+    Action<int> hide;
+
     void Awake()
     {
-        GameManager.hideObject += _ =>
+        hide = _ =>
         {
             Hide();
         };
+        GameManager.hideObject += hide;
+    }
+
+    void OnDestroy()
+    {
+        GameManager.hideObject -= hide;
     }
 
     /// <summary>

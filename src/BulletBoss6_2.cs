@@ -64,7 +64,7 @@ public class BulletBoss6_2 : MonoBehaviour
             // gives offset -7, covering -14 to 0.
             coll2D.offset = new Vector2(-sizeLine / 2f, 0f);
             lineRenderer.SetPosition(1, new Vector3(-sizeLine, 0));
-        });
+        }).AddTo(this);
         isInit = true;
     }
 

@@ -11,12 +11,20 @@ public class BulletPet2Effect : MonoBehaviour
     public SpriteRenderer spriteRender;
     public Enemy enemy;
 
+    Action<int> hide;
+
     void Awake()
     {
-        GameManager.hideObject += _ =>
+        hide = _ =>
         {
             gameObject.SetActive(false);
         };
+        GameManager.hideObject += hide;
+    }
+
+    void OnDestroy()
+    {
+        GameManager.hideObject -= hide;
     }
 
     public void Init(Transform trn)
@@ -32,7 +40,7 @@ public class BulletPet2Effect : MonoBehaviour
         if (enemy)
         {
             enemy.SetPause(true);
-            Observable.Timer(TimeSpan.FromSeconds(4)).Subscribe(_ =>
+            Observable.Timer(TimeSpan.FromSeconds(4)).TakeUntilDisable(this).Subscribe(_ =>
             {
                 enemy.SetPause(false);
                 gameObject.SetActive(false);
@@ -44,8 +52,8 @@ public class BulletPet2Effect : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Hides early if the frozen enemy is gone before the timer ends; the timer still unpauses
-        // it later.
+        // Hides early if the frozen enemy is gone before the timer ends, which drops the timer; the
+        // enemy starts unpaused when it is used again.
         if (enemy && !enemy.gameObject.activeInHierarchy)
             gameObject.SetActive(false);
     }

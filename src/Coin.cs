@@ -8,12 +8,20 @@ public class Coin : MonoBehaviour
 {
     public float speed = 2f;
 
+    System.Action<int> hide;
+
     void Awake()
     {
-        GameManager.hideObject += _ =>
+        hide = _ =>
         {
             gameObject.SetActive(false);
         };
+        GameManager.hideObject += hide;
+    }
+
+    void OnDestroy()
+    {
+        GameManager.hideObject -= hide;
     }
 
     public void Init(Vector3 pos)

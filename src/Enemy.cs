@@ -44,12 +44,20 @@ public class Enemy : MonoBehaviour
     Spine.TrackEntry stageEntry;
     Action stageComplete;
 
+    Action<int> hide;
+
     public virtual void Start()
     {
-        GameManager.hideObject += _ =>
+        hide = _ =>
         {
             SetDie();
         };
+        GameManager.hideObject += hide;
+    }
+
+    void OnDestroy()
+    {
+        GameManager.hideObject -= hide;
     }
 
     /// <summary>

@@ -82,11 +82,11 @@ public class Enemy12 : Enemy
         if (isMoveDown) return;
         // Waits 2 to 3.5 seconds before attacking, then attacks for 2 seconds before drifting
         // again.
-        Observable.Timer(System.TimeSpan.FromSeconds(Random.Range(2f, 3.5f))).Subscribe(_ =>
+        Observable.Timer(System.TimeSpan.FromSeconds(Random.Range(2f, 3.5f))).TakeUntilDisable(this).Subscribe(_ =>
         {
             ChangeStage(STATE_ATTACK, true);
 
-            Observable.Timer(System.TimeSpan.FromSeconds(2)).Subscribe(__ =>
+            Observable.Timer(System.TimeSpan.FromSeconds(2)).TakeUntilDisable(this).Subscribe(__ =>
             {
                 tweener.Pause();
                 Idle();

@@ -71,11 +71,11 @@ public class Enemy13 : Enemy
         // starts a new drift.
         if (isMoveDown) return;
         if (!this) return;
-        Observable.Timer(System.TimeSpan.FromSeconds(Random.Range(2f, 3.5f))).Subscribe(_ =>
+        Observable.Timer(System.TimeSpan.FromSeconds(Random.Range(2f, 3.5f))).TakeUntilDisable(this).Subscribe(_ =>
         {
             ChangeStage(STATE_ATTACK, true);
 
-            Observable.Timer(System.TimeSpan.FromSeconds(2)).Subscribe(__ =>
+            Observable.Timer(System.TimeSpan.FromSeconds(2)).TakeUntilDisable(this).Subscribe(__ =>
             {
                 tweener.Pause();
                 Idle();

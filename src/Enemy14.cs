@@ -53,7 +53,7 @@ public class Enemy14 : Enemy
             Attack();
             // The next drift waits 4 to 5 seconds and is dropped if the object was disabled
             // meanwhile.
-            Observable.Timer(System.TimeSpan.FromSeconds(Random.Range(4f, 5f))).Subscribe(_ =>
+            Observable.Timer(System.TimeSpan.FromSeconds(Random.Range(4f, 5f))).TakeUntilDisable(this).Subscribe(_ =>
             {
                 if (!gameObject.activeInHierarchy) return;
                 Idle();

@@ -57,7 +57,7 @@ public class Enemy16 : Enemy
         {
             if (!gameObject.activeInHierarchy) return;
             Attack();
-            Observable.Timer(System.TimeSpan.FromSeconds(Random.Range(4f, 5f))).Subscribe(_ =>
+            Observable.Timer(System.TimeSpan.FromSeconds(Random.Range(4f, 5f))).TakeUntilDisable(this).Subscribe(_ =>
             {
                 Idle();
             });

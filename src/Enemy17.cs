@@ -54,7 +54,7 @@ public class Enemy17 : Enemy
         {
             if (!gameObject.activeInHierarchy) return;
             Attack();
-            Observable.Timer(System.TimeSpan.FromSeconds(Random.Range(4f, 5))).Subscribe(_ =>
+            Observable.Timer(System.TimeSpan.FromSeconds(Random.Range(4f, 5))).TakeUntilDisable(this).Subscribe(_ =>
             {
                 Idle();
             });

@@ -38,7 +38,7 @@ public class Enemy19 : Enemy
             // Offsets -1 to 1, centred on zero.
             poolBullet.Spawn().Init(transform.position, i - 1);
         }
-        Observable.Timer(System.TimeSpan.FromSeconds(2)).Subscribe(_ =>
+        Observable.Timer(System.TimeSpan.FromSeconds(2)).TakeUntilDisable(this).Subscribe(_ =>
         {
             // Each delayed wave checks activity, so a disabled enemy stops the chain.
             if (!gameObject.activeInHierarchy) return;
@@ -46,7 +46,7 @@ public class Enemy19 : Enemy
             {
                 poolBullet.Spawn().Init(transform.position, i - 2);
             }
-            Observable.Timer(System.TimeSpan.FromSeconds(2)).Subscribe(__ =>
+            Observable.Timer(System.TimeSpan.FromSeconds(2)).TakeUntilDisable(this).Subscribe(__ =>
             {
                 if (!gameObject.activeInHierarchy) return;
                 for (int i = 0; i < 7; i++)
@@ -61,6 +61,7 @@ public class Enemy19 : Enemy
 
     public override void Default(bool _isMoveDown)
     {
+        isMoveDown = _isMoveDown;
         ChangeStage(STATE_IDLE, true);
     }
 

@@ -12,13 +12,21 @@ public class Enemy1Attack : MonoBehaviour
     public float minSize = 1f;
     public float maxSize = 1.5f;
 
+    System.Action<int> hide;
+
     void Start()
     {
         // Hides the zone whenever the game-wide hide event fires.
-        GameManager.hideObject += _ =>
+        hide = _ =>
         {
             gameObject.SetActive(false);
         };
+        GameManager.hideObject += hide;
+    }
+
+    void OnDestroy()
+    {
+        GameManager.hideObject -= hide;
     }
 
     public void Init(Vector2 pos)

@@ -53,7 +53,7 @@ public class Enemy20 : Enemy
             if (!gameObject.activeInHierarchy) return;
             Attack();
             // The next drift starts 4 to 5 seconds after firing.
-            Observable.Timer(System.TimeSpan.FromSeconds(Random.Range(4f, 5))).Subscribe(_ =>
+            Observable.Timer(System.TimeSpan.FromSeconds(Random.Range(4f, 5))).TakeUntilDisable(this).Subscribe(_ =>
             {
                 Idle();
             });

@@ -49,6 +49,7 @@ public class Enemy22 : Enemy
 
     public override void Default(bool _isMoveDown)
     {
+        isMoveDown = _isMoveDown;
         ChangeStage(STATE_IDLE, true);
     }
 

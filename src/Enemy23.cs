@@ -37,7 +37,7 @@ public class Enemy23 : Enemy
             enemy.Init(trnCenter.position);
             enemy.Attack();
         }
-        Observable.Timer(System.TimeSpan.FromSeconds(3)).Subscribe(_ =>
+        Observable.Timer(System.TimeSpan.FromSeconds(3)).TakeUntilDisable(this).Subscribe(_ =>
         {
             Idle();
         });

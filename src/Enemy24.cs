@@ -67,16 +67,15 @@ public class Enemy24 : Enemy
         {
             poolBullet.Spawn().Init1(trnCenter.position, i);
         }
-        // The delayed volley checks activeInHierarchy because the timer still fires after the
-        // enemy is pooled or killed.
-        Observable.Timer(TimeSpan.FromSeconds(1)).Subscribe(_ =>
+        // The delayed volleys end when the enemy is pooled or killed.
+        Observable.Timer(TimeSpan.FromSeconds(1)).TakeUntilDisable(this).Subscribe(_ =>
         {
             if (!gameObject.activeInHierarchy) return;
             for (int i = 0; i < 5; i++)
             {
                 poolBullet.Spawn().Init1(trnCenter.position, i, false);
             }
-            Observable.Timer(TimeSpan.FromSeconds(0.5f)).Subscribe(__ =>
+            Observable.Timer(TimeSpan.FromSeconds(0.5f)).TakeUntilDisable(this).Subscribe(__ =>
             {
                 Attack2();
             });

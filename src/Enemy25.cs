@@ -36,6 +36,7 @@ public class Enemy25 : Enemy
     {
         base.Init(movePath);
         tweener.Kill();
+        count = 0;
         _event = CallbackEvent;
         ChangeStage(STATE_IDLE, true);
         if (!_movePath)

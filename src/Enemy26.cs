@@ -42,6 +42,7 @@ public class Enemy26 : Enemy
         tweener.Kill();
         transform.DOKill();
         base.Init(movePath);
+        count = 0;
         _event = CallbackEvent;
         ChangeStage(STATE_IDLE, true);
         if (!_movePath)
@@ -62,8 +63,8 @@ public class Enemy26 : Enemy
         {
             count = 0;
             ChangeStage(STATE_IDLE, true);
-            // This timer has no active check; Attack2 guards only on isMoveDown.
-            Observable.Timer(TimeSpan.FromSeconds(2)).Subscribe(_ =>
+            // The timer ends when the enemy is pooled or killed; Attack2 guards only on isMoveDown.
+            Observable.Timer(TimeSpan.FromSeconds(2)).TakeUntilDisable(this).Subscribe(_ =>
             {
                 Attack2();
             });
@@ -82,14 +83,14 @@ public class Enemy26 : Enemy
         {
             // Delays are 0, 0.4 and 0.8 s; each checks activeInHierarchy because the enemy may be
             // gone by then.
-            Observable.Timer(TimeSpan.FromSeconds(0.4f * i)).Subscribe(_ =>
+            Observable.Timer(TimeSpan.FromSeconds(0.4f * i)).TakeUntilDisable(this).Subscribe(_ =>
             {
                 if (!gameObject.activeInHierarchy) return;
                 poolBullet2.Spawn().Init(trnCenter.position, 0);
             });
         }
         // Fixed 2 s after the burst begins, independent of the animation length.
-        Observable.Timer(TimeSpan.FromSeconds(2)).Subscribe(_ =>
+        Observable.Timer(TimeSpan.FromSeconds(2)).TakeUntilDisable(this).Subscribe(_ =>
         {
             Idle();
         });

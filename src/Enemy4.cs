@@ -56,12 +56,12 @@ public class Enemy4 : Enemy
     {
         if (isMoveDown) return;
         if (!this) return;
-        // The inner callbacks have no destroyed or isMoveDown check, so a move-down during the
-        // wait still attacks once.
-        Observable.Timer(TimeSpan.FromSeconds(UnityEngine.Random.Range(4f, 6f))).Subscribe(_ =>
+        // The inner callbacks have no isMoveDown check, so a move-down during the wait still
+        // attacks once; the timers end when the enemy is pooled or killed.
+        Observable.Timer(TimeSpan.FromSeconds(UnityEngine.Random.Range(4f, 6f))).TakeUntilDisable(this).Subscribe(_ =>
         {
             ChangeStage(STATE_ATTACK, true);
-            Observable.Timer(TimeSpan.FromSeconds(2)).Subscribe(x =>
+            Observable.Timer(TimeSpan.FromSeconds(2)).TakeUntilDisable(this).Subscribe(x =>
             {
                 Idle();
             });

@@ -55,10 +55,10 @@ public class Enemy5 : Enemy
     {
         if (isMoveDown) return;
         if (!this) return;
-        Observable.Timer(TimeSpan.FromSeconds(UnityEngine.Random.Range(2f, 3.5f))).Subscribe(_ =>
+        Observable.Timer(TimeSpan.FromSeconds(UnityEngine.Random.Range(2f, 3.5f))).TakeUntilDisable(this).Subscribe(_ =>
         {
             ChangeStage(STATE_ATTACK, true);
-            Observable.Timer(TimeSpan.FromSeconds(2)).Subscribe(x =>
+            Observable.Timer(TimeSpan.FromSeconds(2)).TakeUntilDisable(this).Subscribe(x =>
             {
                 Idle();
             });

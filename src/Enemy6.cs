@@ -59,10 +59,10 @@ public class Enemy6 : Enemy
     {
         if (isMoveDown) return;
         if (!this) return;
-        Observable.Timer(TimeSpan.FromSeconds(UnityEngine.Random.Range(2f, 3.5f))).Subscribe(_ =>
+        Observable.Timer(TimeSpan.FromSeconds(UnityEngine.Random.Range(2f, 3.5f))).TakeUntilDisable(this).Subscribe(_ =>
         {
             ChangeStage(STATE_ATTACK, true);
-            Observable.Timer(TimeSpan.FromSeconds(2)).Subscribe(__ =>
+            Observable.Timer(TimeSpan.FromSeconds(2)).TakeUntilDisable(this).Subscribe(__ =>
             {
                 Idle();
             });

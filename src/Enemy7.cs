@@ -33,7 +33,7 @@ public class Enemy7 : Enemy
     {
         if (isMoveDown) return;
         if (!this) return;
-        Observable.Timer(TimeSpan.FromSeconds(UnityEngine.Random.Range(1f, 1.5f))).Subscribe(_ =>
+        Observable.Timer(TimeSpan.FromSeconds(UnityEngine.Random.Range(1f, 1.5f))).TakeUntilDisable(this).Subscribe(_ =>
         {
             tweener = transform.DOMove(oldPos, 1f);
             tweener.Play();
@@ -72,7 +72,7 @@ public class Enemy7 : Enemy
     {
         if (isMoveDown) return;
         if (!this) return;
-        Observable.Timer(TimeSpan.FromSeconds(UnityEngine.Random.Range(2f, 3.5f))).Subscribe(_ =>
+        Observable.Timer(TimeSpan.FromSeconds(UnityEngine.Random.Range(2f, 3.5f))).TakeUntilDisable(this).Subscribe(_ =>
         {
             // Saved before the dive so Attack2 can return the enemy here.
             oldPos = transform.position;
@@ -81,7 +81,7 @@ public class Enemy7 : Enemy
             tweener = transform.DOMove(BaseSingleton<PlayerController>.instance.transform.position +
                 new Vector3(UnityEngine.Random.Range(-0.3f, 0.3f), UnityEngine.Random.Range(0f, 0.4f)),
                 UnityEngine.Random.Range(0.5f, 1f));
-            Observable.Timer(TimeSpan.FromSeconds(UnityEngine.Random.Range(2f, 3.5f))).Subscribe(__ =>
+            Observable.Timer(TimeSpan.FromSeconds(UnityEngine.Random.Range(2f, 3.5f))).TakeUntilDisable(this).Subscribe(__ =>
             {
                 // Pausing stops an unfinished dive so the return tween in Attack2 does not compete
                 // with it.

@@ -63,10 +63,10 @@ public class Enemy8 : Enemy
     {
         if (isMoveDown) return;
         if (!this) return;
-        Observable.Timer(TimeSpan.FromSeconds(UnityEngine.Random.Range(2f, 3.5f))).Subscribe(_ =>
+        Observable.Timer(TimeSpan.FromSeconds(UnityEngine.Random.Range(2f, 3.5f))).TakeUntilDisable(this).Subscribe(_ =>
         {
             ChangeStage(STATE_ATTACK, true);
-            Observable.Timer(TimeSpan.FromSeconds(2)).Subscribe(__ =>
+            Observable.Timer(TimeSpan.FromSeconds(2)).TakeUntilDisable(this).Subscribe(__ =>
             {
                 // Pauses whatever move is still running before Idle starts a new one.
                 tweener.Pause();

@@ -81,9 +81,9 @@ public class Enemy9 : Enemy
     {
         if (isMoveDown) return;
         if (!this) return;
-        Observable.Timer(TimeSpan.FromSeconds(UnityEngine.Random.Range(2f, 3.5f))).Subscribe(_ =>
+        Observable.Timer(TimeSpan.FromSeconds(UnityEngine.Random.Range(2f, 3.5f))).TakeUntilDisable(this).Subscribe(_ =>
         {
-            Observable.Timer(TimeSpan.FromSeconds(2)).Subscribe(__ =>
+            Observable.Timer(TimeSpan.FromSeconds(2)).TakeUntilDisable(this).Subscribe(__ =>
             {
                 tweener.Pause();
                 Idle();

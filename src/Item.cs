@@ -50,13 +50,21 @@ public class Item : MonoBehaviour
 
     public TypeBonus _type;
 
+    System.Action<int> hide;
+
     private void Awake()
     {
         // Every item hides itself whenever GameManager.hideObject fires.
-        GameManager.hideObject += _ =>
+        hide = _ =>
         {
             gameObject.SetActive(false);
         };
+        GameManager.hideObject += hide;
+    }
+
+    void OnDestroy()
+    {
+        GameManager.hideObject -= hide;
     }
 
     public virtual void Update()

@@ -40,7 +40,7 @@ public class MoveBackground : MonoBehaviour
             }
 
             _settings.MeshRendererBackground.material.mainTextureOffset = new Vector2(0, delta);
-        });
+        }).AddTo(this);
 
     }
 

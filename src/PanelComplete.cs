@@ -53,9 +53,9 @@ public class PanelComplete : PanelUI
         {
             if (check)
             {
-                StartCoroutine(CountValue(coin, coin * 2, txtCoin, TEXT_COIN));
-                coin = GamePlayManager.Instance._Coin;
-                GameManager.AddCoin(coin);
+                StartCoroutine(CountValue(coin, coin + GamePlayManager.Instance._Coin, txtCoin, TEXT_COIN));
+                coin += GamePlayManager.Instance._Coin;
+                GameManager.AddCoin(GamePlayManager.Instance._Coin);
             }
         });
     }

@@ -78,10 +78,14 @@ public class PanelMoreLive : PanelUI
 
     public void OnClickWatchVideo()
     {
+        // The countdown waits while the video plays and goes on if it was not watched.
+        tweener.Pause();
         API.Instance.ShowReward(check =>
         {
             if (check)
                 CompleteMethod();
+            else
+                tweener.Play();
         });
     }
 

@@ -18,6 +18,7 @@ public class Pet : MonoBehaviour
 
     bool _isEnable = false;
     float delta = 0;
+    Action<int> hide;
     void Awake()
     {
         poolBulletPet = new Pool<BulletPet>(_bulletPet);
@@ -27,8 +28,14 @@ public class Pet : MonoBehaviour
         {
             poolBulletPet.Spawn().Init(_typePet, _trnGun.position);
            
-        });
-        GameManager.hideObject += _ => Hide();
+        }).AddTo(this);
+        hide = _ => Hide();
+        GameManager.hideObject += hide;
+    }
+
+    void OnDestroy()
+    {
+        GameManager.hideObject -= hide;
     }
     public void Init(){
         _isEnable = true;

@@ -43,6 +43,6 @@ public class Player1 : Character
             {
                 poolBullet.Spawn().InitBulletPlayer(item, trnGun.position,_levelBullet);
             }
-        });
+        }).AddTo(this);
     }
 }

@@ -15,6 +15,8 @@ public class Player2 : Character
     public GameObject[] _effectsLighning;
     public AudioSource audioSource;
     public GameObject gun;
+    System.Action<bool> audio, sound;
+    System.Action<int> hide;
 
     public float _damage
     {
@@ -31,18 +33,20 @@ public class Player2 : Character
 
         // Enabling the beam's sound follows the audio setting, and muting follows the sound
         // setting.
-        GameManager.audioSetting += a =>
+        audio = a =>
         {
             audioSource.enabled = a;
         };
-        GameManager.soundSetting += a =>
+        sound = a =>
         {
             audioSource.mute = !a;
         };
+        GameManager.audioSetting += audio;
+        GameManager.soundSetting += sound;
         audioSource.mute = !GameManager.rootData.Info.Sound;
 
         // Clearing the line renderers removes any lightning left visible when objects are hidden.
-        GameManager.hideObject += _ =>
+        hide = _ =>
         {
             for (int i = 0; i < _lighnings.Length; i++)
             {
@@ -50,6 +54,14 @@ public class Player2 : Character
             }
             gun.SetActive(false);
         };
+        GameManager.hideObject += hide;
+    }
+
+    void OnDestroy()
+    {
+        GameManager.audioSetting -= audio;
+        GameManager.soundSetting -= sound;
+        GameManager.hideObject -= hide;
     }
     private void Update()
     {

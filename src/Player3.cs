@@ -57,7 +57,7 @@ public class Player3 : Character
             {
                 poolBullet3.Spawn().Init(item, _trnGun.position);
             }
-        });
+        }).AddTo(this);
     }
 
     public override void Init(bool isEnable)

@@ -56,7 +56,7 @@ public class PlayerAttackBulletBonus : MonoBehaviour
                  
                     break;
             }
-        });
+        }).AddTo(this);
     }
     public void Init(TypeBonus typeBonus)
     {

@@ -9,12 +9,20 @@ public class Score : MonoBehaviour
 {
     public Text txtScore;
 
+    System.Action<int> hide;
+
     void Awake()
     {
-        GameManager.hideObject += _ =>
+        hide = _ =>
         {
             gameObject.SetActive(false);
         };
+        GameManager.hideObject += hide;
+    }
+
+    void OnDestroy()
+    {
+        GameManager.hideObject -= hide;
     }
 
     public void Init(int score, Vector3 pos)

@@ -72,8 +72,8 @@ public class SoundManager : BaseSingleton<SoundManager>
         base.Awake();
         ClickButton = gameObject.AddAudio(false, true);
         // Deferred LINQ query: it is re-evaluated on every enumeration, so it always reflects the
-        // current contents of lsSound and each source's current clip.
-        rs = lsSound.Where(x => x.clip == null);
+        // current contents of lsSound and whether each source is playing.
+        rs = lsSound.Where(x => !x.isPlaying);
     }
 
     public void PlayAudioButton()
@@ -146,9 +146,9 @@ public class SoundManager : BaseSingleton<SoundManager>
 
     IEnumerable<AudioSource> rs;
     /// <summary>
-    /// Returns the first pooled source whose clip is null, otherwise adds a new source and appends
-    /// it to lsSound. A source stays unavailable to rs once it has been given a clip, so the pool
-    /// only grows.
+    /// Returns the first pooled source that is not playing, otherwise adds a new source and appends
+    /// it to lsSound. A source is free again once its clip has played, so the pool grows only to
+    /// the number of sounds playing at once.
     /// </summary>
     public AudioSource getAudioSource()
     {        

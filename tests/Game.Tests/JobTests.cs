@@ -231,6 +231,25 @@ public class JobTests : IDisposable
     }
 
     [Fact]
+    public void Job3_PooledEnemyStartsItsCycleAfresh()
+    {
+        // An Enemy8 (a tough one) waits to attack after its first move (2.5 to 4 s); killed then
+        // and handed out again by its pool, it moves again before its next attack (4.5 s at least).
+        Scene s = Fight();
+        Enemy8 enemy = (Enemy8)EnemyManager.instance.PoolEnemyWithId(7);
+        enemy.Init(false);
+        enemy._settings.Health = 1000;
+        Engine.Run(4.1f);
+        Assert.Equal("idle", enemy.skeletonAnimation.AnimationName);
+        enemy.OnHit(1000);
+        Assert.Same(enemy, EnemyManager.instance.PoolEnemyWithId(7));
+        enemy.Init(false);
+        enemy._settings.Health = 1000;
+        for (float t = 0; t < 4.4f; t += Engine.FrameTime, Engine.Frame())
+            Assert.Equal("idle", enemy.skeletonAnimation.AnimationName);
+    }
+
+    [Fact]
     public void Job4_EndlessChainsTheMapsAndPvPShowsItsMarker()
     {
         Scene s = Fight(ModeGame.ENDLESS);
@@ -304,8 +323,40 @@ public class JobTests : IDisposable
         // animated).
         for (int i = 0; i < 20 && !enemy.skeletonAnimation.enabled; i++, Engine.Frame())
             Assert.Equal(frozen, enemy.transform.position);
-        // The bonus weapon stops after 15 s and the ship's own weapon fires again.
+        // A second bullet item while the bonus runs: the bonus weapon stops 15 s after that one
+        // and the ship's own weapon fires again.
+        GamePlayManager.Instance.InitItem((int)TypeBonus.Bullet1, player.transform.position);
+        Engine.Run(0.2f);
+        Assert.Equal(TypeBonus.Bullet1, player.attackBulletBonus.typeBonus);
+        float picked = Time.time;
         Assert.True(Play(s, 20, () => !player.attackBulletBonus.attack && PlayerController._isAttack));
+        Assert.True(Time.time - picked > 14.5f, (Time.time - picked).ToString());
+    }
+
+    [Fact]
+    public void Job5_FreezeHandedOutAgainHoldsItsNewEnemy()
+    {
+        // A freeze whose enemy is killed goes back to the pool; handed out again a second later,
+        // it holds the next enemy its full 4 s.
+        Scene s = Fight();
+        Enemy first = EnemyManager.instance.PoolEnemyWithId(7);
+        first.Init(false);
+        Enemy next = EnemyManager.instance.PoolEnemyWithId(7);
+        next.Init(false);
+        next._settings.Health = 1000;
+        BulletPet2Effect ice = GamePlayManager.Instance.poolBulletPet2.Spawn();
+        ice.Init(first.transform);
+        Engine.Frame();
+        first.OnHit(1000);
+        Engine.Run(1);
+        Assert.False(ice.gameObject.activeSelf);
+        Assert.Same(ice, GamePlayManager.Instance.poolBulletPet2.Spawn());
+        ice.Init(next.transform);
+        Engine.Run(3.5f);
+        Assert.False(next.skeletonAnimation.enabled);
+        Assert.True(ice.gameObject.activeSelf);
+        Engine.Run(0.6f);
+        Assert.True(next.skeletonAnimation.enabled);
     }
 
     [Fact]
@@ -395,6 +446,9 @@ public class JobTests : IDisposable
         Assert.StartsWith("gameplay", music.clip.name);
         Engine.Run(1);
         Assert.Contains(s.Get<SoundManager>("SoundManager").GetComponents<AudioSource>(), a => a.clip?.name == "bullet1");
+        // Effects reuse the sources whose sound has ended.
+        Engine.Run(10);
+        Assert.True(s.Get<SoundManager>("SoundManager").lsSound.Count < 20);
 
         s.Click("BtnPause");
         Engine.Run(0.5f);
