@@ -501,5 +501,12 @@ public class JobTests : IDisposable
         s.Click("BtnFight");
         s.Click("BtnPause");
         Assert.Equal(3, Interstitials());
+
+        // A blank remote value leaves the Inspector's settings in force.
+        File.WriteAllText(remote, "{\"apiInfor_android\":\"\"}");
+        Scene.Build(ModeGame.Classic);
+        Engine.Run(0.1f);
+        File.Delete(remote);
+        Assert.Contains("[UnityAds] init 3456789", log.ToString());
     }
 }
