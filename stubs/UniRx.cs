@@ -53,7 +53,7 @@ namespace UniRx
         }
     }
 
-    public class ObservableTrigger : MonoBehaviour
+    class ObservableTrigger : MonoBehaviour
     {
         internal event Action Disabled, Destroyed;
         void OnDisable() => Disabled?.Invoke();

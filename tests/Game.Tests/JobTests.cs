@@ -235,7 +235,7 @@ public class JobTests : IDisposable
     {
         // An Enemy8 (a tough one) waits to attack after its first move (2.5 to 4 s); killed then
         // and handed out again by its pool, it moves again before its next attack (4.5 s at least).
-        Scene s = Fight();
+        Fight();
         Enemy8 enemy = (Enemy8)EnemyManager.instance.PoolEnemyWithId(7);
         enemy.Init(false);
         enemy._settings.Health = 1000;
@@ -330,7 +330,7 @@ public class JobTests : IDisposable
         Assert.Equal(TypeBonus.Bullet1, player.attackBulletBonus.typeBonus);
         float picked = Time.time;
         Assert.True(Play(s, 20, () => !player.attackBulletBonus.attack && PlayerController._isAttack));
-        Assert.True(Time.time - picked > 14.5f, (Time.time - picked).ToString());
+        Assert.True(Time.time - picked > 14.5f);
     }
 
     [Fact]
@@ -338,7 +338,7 @@ public class JobTests : IDisposable
     {
         // A freeze whose enemy is killed goes back to the pool; handed out again a second later,
         // it holds the next enemy its full 4 s.
-        Scene s = Fight();
+        Fight();
         Enemy first = EnemyManager.instance.PoolEnemyWithId(7);
         first.Init(false);
         Enemy next = EnemyManager.instance.PoolEnemyWithId(7);
