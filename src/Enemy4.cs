@@ -31,7 +31,7 @@ public class Enemy4 : Enemy
     }
     public void EventAttack(string strEvent)
     {
-        BaseSingleton<EnemyManager>.instance.BulletEnemy4Manager.SpawBullet(trnGun.position, 1);
+        EnemyManager.instance.BulletEnemy4Manager.SpawBullet(trnGun.position, 1);
     }
     public override void Default(bool _isMoveDown)
     {

@@ -32,7 +32,7 @@ public class Enemy5 : Enemy
     public void EventAttack(string strEvent)
     {
         // One bullet from the single gun per Spine attack event.
-        BaseSingleton<EnemyManager>.instance.BulletEnemy5Manager.SpawBullet(trnGun.position, 1);
+        EnemyManager.instance.BulletEnemy5Manager.SpawBullet(trnGun.position, 1);
     }
     public override void Default(bool _isMoveDown)
     {

@@ -33,8 +33,8 @@ public class Enemy6 : Enemy
     }
     public void EventAttack(string strEvent)
     {
-        BaseSingleton<EnemyManager>.instance.BulletEnemy6Manager.SpawBullet(trnGun1.position, 1);
-        BaseSingleton<EnemyManager>.instance.BulletEnemy6Manager.SpawBullet(trnGun2.position, 1);
+        EnemyManager.instance.BulletEnemy6Manager.SpawBullet(trnGun1.position, 1);
+        EnemyManager.instance.BulletEnemy6Manager.SpawBullet(trnGun2.position, 1);
     }
     public override void Default(bool _isMoveDown)
     {

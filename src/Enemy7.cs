@@ -78,7 +78,7 @@ public class Enemy7 : Enemy
             oldPos = transform.position;
             ChangeStage(STATE_ATTACK1, true);
             // Aims at the player's current position, offset by up to ±0.3 on x and 0 to 0.4 above.
-            tweener = transform.DOMove(BaseSingleton<PlayerController>.instance.transform.position +
+            tweener = transform.DOMove(PlayerController.instance.transform.position +
                 new Vector3(UnityEngine.Random.Range(-0.3f, 0.3f), UnityEngine.Random.Range(0f, 0.4f)),
                 UnityEngine.Random.Range(0.5f, 1f));
             Observable.Timer(TimeSpan.FromSeconds(UnityEngine.Random.Range(2f, 3.5f))).TakeUntilDisable(this).Subscribe(__ =>

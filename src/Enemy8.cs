@@ -57,7 +57,7 @@ public class Enemy8 : Enemy
     public void EventAttack(string strEvent)
     {
         // Uses the Enemy6 bullet manager, so it shares that bullet type.
-        BaseSingleton<EnemyManager>.instance.BulletEnemy6Manager.SpawBullet(trnGun.position, 1);
+        EnemyManager.instance.BulletEnemy6Manager.SpawBullet(trnGun.position, 1);
     }
     void Attack()
     {

@@ -44,7 +44,7 @@ public class LoadMap : MonoBehaviour
     {
         // Stops coroutines on both this object and EnemyManager. The spawn coroutines started here
         // run on this object.
-        BaseSingleton<EnemyManager>.instance.StopAllCoroutines();
+        EnemyManager.instance.StopAllCoroutines();
         StopAllCoroutines();
     }
     
@@ -85,7 +85,7 @@ public class LoadMap : MonoBehaviour
     {
         effBossDie.transform.position = pos;
         effBossDie.gameObject.SetActive(true);
-        BaseSingleton<SoundManager>.instance.SoundBossDie();
+        SoundManager.instance.SoundBossDie();
         Observable.Timer(TimeSpan.FromSeconds(2)).Subscribe(_ => {
             effBossDie.SetActive(false);
         });
@@ -123,7 +123,7 @@ public class LoadMap : MonoBehaviour
         {
             if (waveData.isMoveDown)
             {
-                BaseSingleton<EnemyManager>.instance.LoadEnemyMoveDown(waveData, _dataMap.lsDataInfoEnemy[waveData.TypeEnemy]);
+                EnemyManager.instance.LoadEnemyMoveDown(waveData, _dataMap.lsDataInfoEnemy[waveData.TypeEnemy]);
                 runDelay = StartCoroutine(RunDelay(waveData.Delay));
 
             }
@@ -131,11 +131,11 @@ public class LoadMap : MonoBehaviour
             {
                 if (waveData.IsUsePath)
                 {
-                    StartCoroutine(BaseSingleton<EnemyManager>.instance.LoadEnemy(waveData, _dataMap.lsDataInfoEnemy[waveData.TypeEnemy], waveData.NamePath));
+                    StartCoroutine(EnemyManager.instance.LoadEnemy(waveData, _dataMap.lsDataInfoEnemy[waveData.TypeEnemy], waveData.NamePath));
                 }
                 else
                 {
-                    StartCoroutine(BaseSingleton<EnemyManager>.instance.LoadEnemy(waveData, _dataMap.lsDataInfoEnemy[waveData.TypeEnemy], GetPosStart(waveData.posStart)));
+                    StartCoroutine(EnemyManager.instance.LoadEnemy(waveData, _dataMap.lsDataInfoEnemy[waveData.TypeEnemy], GetPosStart(waveData.posStart)));
                 }
                    
                 runDelay = StartCoroutine(RunDelay(waveData.Delay));
@@ -147,13 +147,13 @@ public class LoadMap : MonoBehaviour
             // when the boss's health reaches 0.
             yield return new WaitUntil(() =>  countEnemies <= 0);
 
-            BaseSingleton<SoundManager>.instance.SoundBossWarning();
+            SoundManager.instance.SoundBossWarning();
 
             bossWarning.Show();
             yield return new WaitForSeconds(4f);
             bossWarning.Hide();
 
-            Boss boss = BaseSingleton<EnemyManager>.instance.SpawnBoss(_dataMap.Boss);
+            Boss boss = EnemyManager.instance.SpawnBoss(_dataMap.Boss);
 
             yield return new WaitUntil(() => boss._health <= 0);
         }
