@@ -104,9 +104,9 @@ public class AttackBulletBonus : MonoBehaviour
         poolBullet4.Spawn().Init(transform.position + new Vector3(0, 0.5f));
     }
 
-    public void Init(TypeBonus param)
+    public void Init(TypeBonus type)
     {
-        typeBonus = param;
+        typeBonus = type;
         timeEnable = 15;
         attack = true;
         SkeAniWing.gameObject.SetActive(true);

@@ -45,7 +45,7 @@ public class Enemy24 : Enemy
     /// Runs once per Spine event in the attack animation; after the third shot the count resets and
     /// the enemy returns to wandering, so the loop ends only through events.
     /// </summary>
-    void CallbackEvent(string param)
+    void CallbackEvent(string strEvent)
     {
         Bullet bullet = poolBullet2.Spawn();
         bullet.Init(trnGun.position, 0);

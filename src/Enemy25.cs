@@ -47,11 +47,11 @@ public class Enemy25 : Enemy
     /// <summary>
     /// Any event name other than EVENT_GUN1 is treated as the right gun.
     /// </summary>
-    void CallbackEvent(string param)
+    void CallbackEvent(string strEvent)
     {
         for (int i = 0; i < 3; i++)
         {
-            poolBullet.Spawn().Init1(param == EVENT_GUN1 ? trnGunLeft.position : trnGunRight.position, i, param == EVENT_GUN1);
+            poolBullet.Spawn().Init1(strEvent == EVENT_GUN1 ? trnGunLeft.position : trnGunRight.position, i, strEvent == EVENT_GUN1);
         }
         // Counts events, not shots: 8 events give 24 bullets before the enemy returns to
         // wandering.

@@ -50,7 +50,7 @@ public class Enemy26 : Enemy
             Idle();
         }
     }
-    void CallbackEvent(string param)
+    void CallbackEvent(string strEvent)
     {
         for (int i = 0; i < 3; i++)
         {

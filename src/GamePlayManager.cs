@@ -82,7 +82,7 @@ public class GamePlayManager : SceneGame
     /// enemy escaped, which gives 1 + 0 + 1 = 2. The callback gets the goals in the same order as
     /// the lines.
     /// </summary>
-    public int countStart(Text param, UnityAction<bool[]> callback)
+    public int countStart(Text txtStars, UnityAction<bool[]> callback)
     {
         string firstTitle = "Still Alive";
         string secondTitle = "Defeat all Enemies";
@@ -91,7 +91,7 @@ public class GamePlayManager : SceneGame
         string strFirstTitle = playerDie ? "<color=red>" + firstTitle + "</color>" : firstTitle;
         string strSecondTitle = !clearAllEnemy ? "<color=red>" + secondTitle + "</color>" : secondTitle;
         string strThridTitle = thridTitle;
-        param.text = strFirstTitle + "\n" + strSecondTitle + "\n" + strThridTitle;
+        txtStars.text = strFirstTitle + "\n" + strSecondTitle + "\n" + strThridTitle;
         callback.Invoke(new bool[] { !playerDie, clearAllEnemy, true });
         return 1 + (clearAllEnemy ? 1 : 0) + (playerDie ? 0 : 1);
     }
@@ -116,14 +116,14 @@ public class GamePlayManager : SceneGame
         goPvP.SetActive(GameManager.Instance._modeGame == ModeGame.PvP);
     }
 
-    public void AddScore(int param)
+    public void AddScore(int amount)
     {
-        _Score += param;
+        _Score += amount;
     }
 
-    public void AddCoin(int param)
+    public void AddCoin(int amount)
     {
-        _Coin += param;
+        _Coin += amount;
     }
 
     private void OnDisable()

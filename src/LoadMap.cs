@@ -205,13 +205,13 @@ public class LoadMap : MonoBehaviour
     /// (0,0) means no set start point. A null result, which also comes from an unmatched position,
     /// leaves the enemy where the pool put it. The first match wins.
     /// </summary>
-    public Transform GetPosStart(Vector2Int param)
+    public Transform GetPosStart(Vector2Int pos)
     {
-        if(param != Vector2Int.zero)
+        if(pos != Vector2Int.zero)
         {
             for (int i = 0; i < _listPos.Count; i++)
             {
-                if (_listPos[i].Pos == param)
+                if (_listPos[i].Pos == pos)
                 {
                     return _listPos[i].Target;                 
                 }

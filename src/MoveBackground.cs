@@ -15,12 +15,12 @@ public class MoveBackground : MonoBehaviour
 
         public MeshRenderer MeshRendererBackground;
 
-        public void SetBackground(int param)
+        public void SetBackground(int index)
         {
             // Out-of-range ids fall back to the nearest material: with 8 materials, 12 gives index
             // 7.
-            param = Mathf.Clamp(param, 0, ArrMaterialBackground.Length - 1);
-            MeshRendererBackground.material = ArrMaterialBackground[param];
+            index = Mathf.Clamp(index, 0, ArrMaterialBackground.Length - 1);
+            MeshRendererBackground.material = ArrMaterialBackground[index];
         }
     }
 
@@ -54,8 +54,8 @@ public class MoveBackground : MonoBehaviour
     public void Init()
     {  
        // The int Random.Range excludes its upper bound, so any material index can be picked.
-       int  rd = UnityEngine.Random.Range(0, GamePlayManager.Instance.background._settings.ArrMaterialBackground.Length);
-        _settings.SetBackground(rd);
+       int  index = UnityEngine.Random.Range(0, GamePlayManager.Instance.background._settings.ArrMaterialBackground.Length);
+        _settings.SetBackground(index);
         _settings.MeshRendererBackground.material.mainTextureOffset = new Vector2(0, 0);
     }
 }

@@ -73,7 +73,7 @@ public class SoundManager : BaseSingleton<SoundManager>
         ClickButton = gameObject.AddAudio(false, true);
         // Deferred LINQ query: it is re-evaluated on every enumeration, so it always reflects the
         // current contents of lsSound and whether each source is playing.
-        rs = lsSound.Where(x => !x.isPlaying);
+        freeSources = lsSound.Where(x => !x.isPlaying);
     }
 
     public void PlayAudioButton()
@@ -144,7 +144,7 @@ public class SoundManager : BaseSingleton<SoundManager>
         getAudioSource().PlayAudio(playerDie, 1);
     }
 
-    IEnumerable<AudioSource> rs;
+    IEnumerable<AudioSource> freeSources;
     /// <summary>
     /// Returns the first pooled source that is not playing, otherwise adds a new source and appends
     /// it to lsSound. A source is free again once its clip has played, so the pool grows only to
@@ -155,9 +155,9 @@ public class SoundManager : BaseSingleton<SoundManager>
             AudioSource s = null;
             try
             {
-                // Enumerating rs fails if lsSound holds a destroyed source; the catch then falls
+                // Enumerating freeSources fails if lsSound holds a destroyed source; the catch then falls
                 // through to creating a new one.
-                s = rs.FirstOrDefault();
+                s = freeSources.FirstOrDefault();
             }
             catch
             {
@@ -171,31 +171,31 @@ public class SoundManager : BaseSingleton<SoundManager>
             return s;        
     }
 
-    public void PlaySoundEnemyDie(TypeEnemy param)
+    public void PlaySoundEnemyDie(TypeEnemy type)
     {
-        var s = ene;
-        switch (param)
+        var clip = ene;
+        switch (type)
         {
             case TypeEnemy.enemy4:
-                s = e4;
+                clip = e4;
                 break;
             case TypeEnemy.enemy6:
-                s = e6;
+                clip = e6;
                 break;
             case TypeEnemy.enemy8:
-                s = e8;
+                clip = e8;
                 break;
             case TypeEnemy.enemy12:
-                s = e12;
+                clip = e12;
                 break;
             case TypeEnemy.enemy13:
-                s = e13;
+                clip = e13;
                 break;
             default:
-                s = ene;
+                clip = ene;
                 break;
         }
-        getAudioSource().PlayAudio(s,1);
+        getAudioSource().PlayAudio(clip,1);
     } 
     public void PlaySoundCoin1()
     {
