@@ -68,11 +68,11 @@ public class AttackBulletBonus : MonoBehaviour
     {
         // Spreads CountBullet1 bullets over 80 degrees; the half-step shift centres an even count,
         // e.g. 4 bullets give -30, -10, 10, 30.
-        var update = 80f / CountBullet1;
+        var angleStep = 80f / CountBullet1;
         SoundManager.instance.PlayerBullet1Bonus();
         for (int i = 0; i < CountBullet1; i++)
         {
-            poolBullet1.Spawn().Init(i, transform, (i - CountBullet1 / 2) * update + (CountBullet1 % 2 == 0 ? update / 2 : 0));
+            poolBullet1.Spawn().Init(i, transform, (i - CountBullet1 / 2) * angleStep + (CountBullet1 % 2 == 0 ? angleStep / 2 : 0));
         }
         // The bullet count cycles 3 through 8 and back, so each volley is wider than the last.
         CountBullet1++;
@@ -91,9 +91,9 @@ public class AttackBulletBonus : MonoBehaviour
     public void SetBullet3()
     {
         
-        var r = UnityEngine.Random.Range(2, 4);
+        var count = UnityEngine.Random.Range(2, 4);
 
-        for (int i = 0; i < r; i++)
+        for (int i = 0; i < count; i++)
         {
             
             poolBullet3.Spawn().Init(i, transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(0.7f,1f)));

@@ -105,9 +105,9 @@ public class ButtonLevel : MonoBehaviour
     {
         SoundManager.instance.PlayAudioButton();
 
-        SelectLevel.SelectLevelData.Instance.root.SelectLevel(_idMap, _idLevel, (string a) =>
+        SelectLevel.SelectLevelData.Instance.root.SelectLevel(_idMap, _idLevel, (string highScore) =>
           {
-              SelectLevelManager.Instance.txtHighScore.text = a;
+              SelectLevelManager.Instance.txtHighScore.text = highScore;
           });
 
         // Stores the chosen level index in the challenge data.

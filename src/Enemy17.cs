@@ -34,11 +34,11 @@ public class Enemy17 : Enemy
         if (isMoveDown) return;
         if (transform.CheckOut()) return;
         // The integer Range excludes the upper bound, giving 6, 7 or 8.
-        int numberEnemy = Random.Range(6, 9);
-        for (int i = 0; i < numberEnemy; i++)
+        int numberBullet = Random.Range(6, 9);
+        for (int i = 0; i < numberBullet; i++)
         {
             // Centres the offsets on zero, for example 7 bullets give -3 to 3 and 8 give -4 to 3.
-            poolBullet.Spawn().Init(trnCenter.position, i - numberEnemy / 2);
+            poolBullet.Spawn().Init(trnCenter.position, i - numberBullet / 2);
         }
     }
 

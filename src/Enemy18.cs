@@ -33,11 +33,11 @@ public class Enemy18 : Enemy
     {
         if (isMoveDown) return;
         // The upper bound is excluded, so this yields 1 or 2.
-        int numberEnemy = Random.Range(1, 3);
-        for (int i = 0; i < numberEnemy; i++)
+        int numberBullet = Random.Range(1, 3);
+        for (int i = 0; i < numberBullet; i++)
         {
             // Offsets are 0 for one bullet, and -1 and 0 for two.
-            poolBullet.Spawn().Init(transform.position, i - numberEnemy / 2);
+            poolBullet.Spawn().Init(transform.position, i - numberBullet / 2);
         }
         Idle();
     }

@@ -32,8 +32,8 @@ public class Enemy20 : Enemy
     void Attack()
     {
         if (isMoveDown) return;
-        int numberEnemy = 3;
-        for (int i = 0; i < numberEnemy; i++)
+        int numberBullet = 3;
+        for (int i = 0; i < numberBullet; i++)
         {
             // Each bullet gets index 0 to 2 as its pattern id.
             poolBullet.Spawn().Init(trnCenter.position, i);

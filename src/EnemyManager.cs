@@ -56,16 +56,16 @@ public class EnemyManager : BaseSingleton<EnemyManager>
     {
         int idBoss = (int)infoBoss.typeBoss;
 
-        Boss b = lsBoss[idBoss];
+        Boss boss = lsBoss[idBoss];
 
-        if (!b)
+        if (!boss)
         {
-            b = Instantiate(bossPrefabs[idBoss]);
-            lsBoss[idBoss] = b;
+            boss = Instantiate(bossPrefabs[idBoss]);
+            lsBoss[idBoss] = boss;
         }
 
-        b.Init(infoBoss);
-        return b;
+        boss.Init(infoBoss);
+        return boss;
     }
 
     public Enemy Enemy14Pool()

@@ -70,11 +70,11 @@ public class PanelComplete : PanelUI
         // countStart fills txtStars and gives back a per-star array; each entry is turned into an
         // int and used as an index into spriteStars, so it has to be 0 or 1 when spriteStars holds
         // two sprites.
-        int countStars = GamePlayManager.Instance.countStart(txtStars, (a) =>
+        int countStars = GamePlayManager.Instance.countStart(txtStars, (goals) =>
         {
-            for (int i = 0; i < a.Length; i++)
+            for (int i = 0; i < goals.Length; i++)
             {
-                stars[i].sprite = spriteStars[System.Convert.ToInt32(a[i])];
+                stars[i].sprite = spriteStars[System.Convert.ToInt32(goals[i])];
             }
         });
         effectComplete.ea = countStars;
@@ -121,21 +121,21 @@ public class PanelComplete : PanelUI
             boxs[i].DOColor(Color.clear, 0.3f).SetUpdate(true);
         }
         // Reward ranges from 100 to 399, e.g. Range returning 2.345 gives 234.
-        int rng = (int)(Random.Range(1f, 4f) * 100);
-        txtValue.text = "+ " + rng;
+        int reward = (int)(Random.Range(1f, 4f) * 100);
+        txtValue.text = "+ " + reward;
         openBox.transform.position = img.transform.position;
         openBox.gameObject.SetActive(true);
         txtValue.gameObject.SetActive(true);
         img.sprite = spritesBoxs[1];
         img.SetNativeSize();
         txtValue.transform.DOKill();
-        List<Vector3> patch = new List<Vector3>();
-        patch.Add(txtValue.transform.position);
-        patch.Add(txtValue.transform.position + new Vector3(-1, 1));
-        patch.Add(txtCoin.transform.position);
+        List<Vector3> path = new List<Vector3>();
+        path.Add(txtValue.transform.position);
+        path.Add(txtValue.transform.position + new Vector3(-1, 1));
+        path.Add(txtCoin.transform.position);
         txtValue.fontSize = 30;
-        coin += rng;
+        coin += reward;
         txtCoin.text = string.Format(TEXT_COIN, coin);
-        GameManager.AddCoin(rng);
+        GameManager.AddCoin(reward);
     }
 }

@@ -18,10 +18,10 @@ public class PanelDeafeated : PanelUI
     {
         if (GameManager.Instance._modeGame != ModeGame.Classic)
         {
-            var k = GamePlayManager.Instance._Coin;
-            GameManager.AddCoin(k);
+            var coin = GamePlayManager.Instance._Coin;
+            GameManager.AddCoin(coin);
             GameManager.CheckHiScore(GamePlayManager.Instance._Score);
-            StartCoroutine(CountValue(0, k, txtCoin, TEXT_COIN));
+            StartCoroutine(CountValue(0, coin, txtCoin, TEXT_COIN));
         }
         else
         {

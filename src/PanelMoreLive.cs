@@ -56,9 +56,9 @@ public class PanelMoreLive : PanelUI
         btnShowVideo.interactable = API.Instance.IsRewardLoaded();
         // Counts from 6 to 0 in unscaled time; if it runs out, an interstitial is shown and after
         // that the defeat panel.
-        tweener = DOTween.To((a) =>
+        tweener = DOTween.To((value) =>
         {
-            Time = a;
+            Time = value;
         }, 6, 0, 6).SetUpdate(true).OnComplete(() =>
          {
              Hide();

@@ -155,8 +155,8 @@ public class SoundManager : BaseSingleton<SoundManager>
             AudioSource s = null;
             try
             {
-                // Enumerating freeSources fails if lsSound holds a destroyed source; the catch then falls
-                // through to creating a new one.
+                // Enumerating freeSources fails if lsSound holds a destroyed source; the catch then
+                // falls through to creating a new one.
                 s = freeSources.FirstOrDefault();
             }
             catch
