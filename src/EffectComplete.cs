@@ -2,12 +2,12 @@ using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
-/// The level-complete stars: shows the first ea of them, each growing in after the one before,
-/// in unscaled time since the game is paused under the panel.
+/// The level-complete stars: shows the first countStars of them, each growing in after the one
+/// before, in unscaled time since the game is paused under the panel.
 /// </summary>
 public class EffectComplete : MonoBehaviour
 {
-    public int ea;
+    public int countStars;
     public GameObject[] stars;
 
     public void Init()
@@ -16,7 +16,7 @@ public class EffectComplete : MonoBehaviour
         {
             Transform star = stars[i].transform;
             star.DOKill();
-            stars[i].SetActive(i < ea);
+            stars[i].SetActive(i < countStars);
             star.localScale = Vector3.zero;
             star.DOScale(1, 0.4f).SetDelay(0.4f * i).SetUpdate(true);
         }

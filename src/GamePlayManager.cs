@@ -82,7 +82,7 @@ public class GamePlayManager : SceneGame
     /// enemy escaped, which gives 1 + 0 + 1 = 2. The callback gets the goals in the same order as
     /// the lines.
     /// </summary>
-    public int countStart(Text txtStars, UnityAction<bool[]> callback)
+    public int CountStars(Text txtStars, UnityAction<bool[]> callback)
     {
         string firstTitle = "Still Alive";
         string secondTitle = "Defeat all Enemies";
@@ -90,8 +90,7 @@ public class GamePlayManager : SceneGame
 
         string strFirstTitle = playerDie ? "<color=red>" + firstTitle + "</color>" : firstTitle;
         string strSecondTitle = !clearAllEnemy ? "<color=red>" + secondTitle + "</color>" : secondTitle;
-        string strThridTitle = thridTitle;
-        txtStars.text = strFirstTitle + "\n" + strSecondTitle + "\n" + strThridTitle;
+        txtStars.text = strFirstTitle + "\n" + strSecondTitle + "\n" + thridTitle;
         callback.Invoke(new bool[] { !playerDie, clearAllEnemy, true });
         return 1 + (clearAllEnemy ? 1 : 0) + (playerDie ? 0 : 1);
     }

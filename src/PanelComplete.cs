@@ -67,17 +67,17 @@ public class PanelComplete : PanelUI
         GameManager.rootData.CheckMaxLevel(GameManager.rootData.Challenge.current_level + 1);
         coin = GamePlayManager.Instance._Coin;
         score = GamePlayManager.Instance._Score;
-        // countStart fills txtStars and gives back a per-star array; each entry is turned into an
+        // CountStars fills txtStars and gives back a per-star array; each entry is turned into an
         // int and used as an index into spriteStars, so it has to be 0 or 1 when spriteStars holds
         // two sprites.
-        int countStars = GamePlayManager.Instance.countStart(txtStars, (goals) =>
+        int countStars = GamePlayManager.Instance.CountStars(txtStars, (goals) =>
         {
             for (int i = 0; i < goals.Length; i++)
             {
                 stars[i].sprite = spriteStars[System.Convert.ToInt32(goals[i])];
             }
         });
-        effectComplete.ea = countStars;
+        effectComplete.countStars = countStars;
         effectComplete.Init();
         SelectLevelData.Instance.SetData(score, countStars, coin);
         SelectLevelData.Instance.OpenNextLevel();

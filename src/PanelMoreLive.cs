@@ -33,7 +33,7 @@ public class PanelMoreLive : PanelUI
         panelDeafeated.callback = Hide;
     }
 
-    void CompleteMethod()
+    void Revive()
     {
         tweener.Kill();
         panelDeafeated.callback.Invoke();
@@ -83,7 +83,7 @@ public class PanelMoreLive : PanelUI
         API.Instance.ShowReward(check =>
         {
             if (check)
-                CompleteMethod();
+                Revive();
             else
                 tweener.Play();
         });
@@ -105,7 +105,7 @@ public class PanelMoreLive : PanelUI
         if (GameManager.rootData.Info.coin >= NumCoin)
         {
             Debug.Log("Revive coins");
-            CompleteMethod();
+            Revive();
             GameManager.rootData.Info.coin -= NumCoin;
         }
     }
