@@ -86,7 +86,7 @@ public class PanelComplete : PanelUI
     }
 
     /// <summary>
-    /// Counts up in ten steps of (max - min... actually max/10) per 0.1 s of real time, so it still
+    /// Counts up in steps of max/10 per 0.1 s of real time, so it still
     /// runs while timeScale is 0; 0 to 250 shows 25, 50 ... 250. If max is not above min the loop
     /// never runs and the text stays as it was.
     /// </summary>

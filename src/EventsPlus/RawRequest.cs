@@ -86,11 +86,10 @@ namespace EventsPlus
         /// </summary>
         protected virtual IRequest createRequest(ISubscriber tSubscriber, Reflection.FieldInfo tFieldInfo)
         {
-            var fieldInfo = tFieldInfo;
-            var del = Utility.CreateDelegate(_target, fieldInfo);
+            var del = Utility.CreateDelegate(_target, tFieldInfo);
             if (del != null)
             {
-                return Activator.CreateInstance(typeof(Request<>).MakeGenericType(fieldInfo.FieldType), tSubscriber, _tags, del) as IRequest;
+                return Activator.CreateInstance(typeof(Request<>).MakeGenericType(tFieldInfo.FieldType), tSubscriber, _tags, del) as IRequest;
             }
             return null;
         }
@@ -100,11 +99,10 @@ namespace EventsPlus
         /// </summary>
         protected virtual IRequest createRequest(ISubscriber tSubscriber, Reflection.PropertyInfo tPropertyInfo)
         {
-            var propertyInfo = tPropertyInfo;
-            var del = Utility.CreateDelegate(_target, propertyInfo);
+            var del = Utility.CreateDelegate(_target, tPropertyInfo);
             if (del != null)
             {
-                return Activator.CreateInstance(typeof(Request<>).MakeGenericType(propertyInfo.PropertyType), tSubscriber, _tags, del) as IRequest;
+                return Activator.CreateInstance(typeof(Request<>).MakeGenericType(tPropertyInfo.PropertyType), tSubscriber, _tags, del) as IRequest;
             }
             return null;
         }
@@ -115,13 +113,12 @@ namespace EventsPlus
         /// </summary>
         protected virtual IRequest createRequest(ISubscriber tSubscriber, Reflection.MethodInfo tMethodInfo, Type[] tParameterTypes)
         {
-            var methodInfo = tMethodInfo;
             // No parameter type list counts as zero parameters, which gives the non-generic
             // Request.
             var length = tParameterTypes == null ? 0 : tParameterTypes.Length;
             if (length <= 6)
             {
-                var del = Utility.CreateDelegate(_target, methodInfo, tParameterTypes, Utility.CreateActionDelegate, Utility.CreateFuncDelegate);
+                var del = Utility.CreateDelegate(_target, tMethodInfo, tParameterTypes, Utility.CreateActionDelegate, Utility.CreateFuncDelegate);
                 if (del != null)
                 {
                     switch(length)
