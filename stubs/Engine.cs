@@ -17,7 +17,7 @@ namespace UnityEngine
         public static event Action Resetting;
         public static string PlayerPrefsFile = "PlayerPrefs.json";
 
-        internal class Timer { public MonoBehaviour b; public string m; public float at; }
+        internal class Timer { public MonoBehaviour owner; public string method; public float at; }
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
@@ -70,7 +70,7 @@ namespace UnityEngine
             foreach (var c in coroutines.ToArray()) if (!c.done && c.frame != Time.frameCount && c.Ready()) c.Step();
             coroutines.RemoveAll(c => c.done);
             foreach (var t in timers.OrderBy(t => t.at).ToArray())
-                if (Time.time >= t.at && timers.Remove(t)) Send(t.b, t.m);
+                if (Time.time >= t.at && timers.Remove(t)) Send(t.owner, t.method);
             if (Updated != null)
                 foreach (Action a in Updated.GetInvocationList())
                     try { a(); }
@@ -153,7 +153,7 @@ namespace UnityEngine
             if (c is MonoBehaviour b)
             {
                 StopCoroutines(b);
-                timers.RemoveAll(t => t.b == (object)b);
+                timers.RemoveAll(t => t.owner == (object)b);
                 if (b.live) { b.live = false; Send(b, "OnDisable"); }
                 if (b.awoken) Send(b, "OnDestroy");
                 behaviours.Remove(b);

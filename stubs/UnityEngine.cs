@@ -186,9 +186,9 @@ namespace UnityEngine
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
-        public void Invoke(string methodName, float time) => Engine.timers.Add(new Engine.Timer { b = this, m = methodName, at = Time.time + time });
-        public void CancelInvoke() => Engine.timers.RemoveAll(t => t.b == this);
-        public void CancelInvoke(string methodName) => Engine.timers.RemoveAll(t => t.b == this && t.m == methodName);
+        public void Invoke(string methodName, float time) => Engine.timers.Add(new Engine.Timer { owner = this, method = methodName, at = Time.time + time });
+        public void CancelInvoke() => Engine.timers.RemoveAll(t => t.owner == this);
+        public void CancelInvoke(string methodName) => Engine.timers.RemoveAll(t => t.owner == this && t.method == methodName);
         public static void print(object message) => Debug.Log(message);
     }
 

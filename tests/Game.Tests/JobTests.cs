@@ -6,8 +6,8 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// One test per job of the game (GAPS.md section 7, jobs 1 to 8), each through the scene that the
-// start builds and its frame loop, played as a player plays it: clicks, waits, moves.
+// One test per job of the game, each through the scene that the start builds and its frame loop,
+// played as a player plays it: clicks, waits, moves.
 public class JobTests : IDisposable
 {
     readonly string prefs = Path.Combine(Path.GetTempPath(), "jobs-" + Guid.NewGuid() + ".json");
@@ -92,7 +92,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job1_LevelScreenCoinsSoundShipsAndUnlock()
+    public void LevelScreenCoinsSoundShipsAndUnlock()
     {
         Saved(1000, 2);
         Scene s = Scene.Build(ModeGame.Classic);
@@ -134,7 +134,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job2_LevelButtonsShowProgressAndSelectTheLevel()
+    public void LevelButtonsShowProgressAndSelectTheLevel()
     {
         Saved(0, 2, 1, "{\"idLevel\":1,\"Enable\":true,\"Stars\":2,\"Score\":4200},{\"idLevel\":2,\"Enable\":true,\"Stars\":0,\"Score\":0}");
         Scene s = Scene.Build(ModeGame.Classic);
@@ -166,7 +166,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job3_ClassicLevelFromWavesToComplete()
+    public void ClassicLevelFromWavesToComplete()
     {
         Scene s = Fight();
         Assert.Equal("Level: 1", Text(s, "Hud/TxtLevel"));
@@ -197,7 +197,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job3_EnemyDeathKeepsCountScoreCoinAndItem()
+    public void EnemyDeathKeepsCountScoreCoinAndItem()
     {
         // The beam ship, which hits at once, at the engine's own frame rate.
         Saved(0, 2, 2);
@@ -231,7 +231,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job3_PooledEnemyStartsItsCycleAfresh()
+    public void PooledEnemyStartsItsCycleAfresh()
     {
         // An Enemy8 (a tough one) waits to attack after its first move (2.5 to 4 s); killed then
         // and handed out again by its pool, it moves again before its next attack (4.5 s at least).
@@ -250,7 +250,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job4_EndlessChainsTheMapsAndPvPShowsItsMarker()
+    public void EndlessChainsTheMapsAndPvPShowsItsMarker()
     {
         Scene s = Fight(ModeGame.ENDLESS);
         Assert.False(s.Get<Text>("Hud/TxtLevel").enabled);
@@ -275,7 +275,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job5_ShipsWeaponsItemsAndPets()
+    public void ShipsWeaponsItemsAndPets()
     {
         Saved(0, 3, 3);
         // Each ship kills the first enemy it keeps under: bullets, beam, patterns.
@@ -334,7 +334,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job5_FreezeHandedOutAgainHoldsItsNewEnemy()
+    public void FreezeHandedOutAgainHoldsItsNewEnemy()
     {
         // A freeze whose enemy is killed goes back to the pool; handed out again a second later,
         // it holds the next enemy its full 4 s.
@@ -360,7 +360,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job6_Panels()
+    public void Panels()
     {
         Saved(1000, 1);
         Scene s = Fight();
@@ -431,7 +431,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job7_MusicPerScreenEffectsAndSettings()
+    public void MusicPerScreenEffectsAndSettings()
     {
         Scene s = Scene.Build(ModeGame.Classic);
         AudioSource[] sources = s.Get<SoundManager>("SoundManager").GetComponents<AudioSource>();
@@ -462,7 +462,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job8_AdServiceRemoteValuesAndTestScreen()
+    public void AdServiceRemoteValuesAndTestScreen()
     {
         string remote = Path.Combine(Path.GetTempPath(), "remote-" + Guid.NewGuid() + ".json");
         File.WriteAllText(remote, "{\"apiInfor_android\":\"{\\\"UnityId\\\":\\\"999\\\",\\\"StoreLink\\\":\\\"Studio\\\",\\\"BundleId\\\":\\\"com.remote.game\\\"}\"}");
