@@ -18,8 +18,7 @@ public class BulletManager : MonoBehaviour
     {
         for (int i = 0; i < count; i++)
         {
-            var bulletEnable = poolBullet.Spawn();
-            bulletEnable.Init(posGun, i);
+            poolBullet.Spawn().Init(posGun, i);
         }
     }
     public void SpawBulletBonus1(Vector3 posGun){
@@ -28,8 +27,7 @@ public class BulletManager : MonoBehaviour
         // arguments in the other order.
         for (int i = 0; i < 5; i++)
         {
-            var bulletEnable = poolBullet.Spawn();
-            bulletEnable.Init(i, posGun);
+            poolBullet.Spawn().Init(i, posGun);
         }
     }
     

@@ -34,9 +34,9 @@ public class SelectLevelManager : SceneGame
         // and dot arrays follow the same order.
         return _spritesButtonLevel[isOpen ? 0 : 1];
     }
-    public Sprite GetStar(bool isTrue)
+    public Sprite GetStar(bool isLit)
     {
-        return _spritesStar[isTrue ? 0 : 1];
+        return _spritesStar[isLit ? 0 : 1];
     }
 
     private void Awake()
